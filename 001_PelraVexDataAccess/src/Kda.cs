@@ -1,0 +1,84 @@
+using LiteDB;
+using System;
+using System.Collections.Generic;
+using System.Data.SqlTypes;
+using System.Linq;
+using DwrUtility;
+using MassTransit;
+using PelraVex.Common;
+using PelraVex.Model;
+
+namespace PelraVex.DataAccess
+{
+    /// <summary>
+    /// 卡密
+    /// </summary>
+    internal class Kda : Bda
+    {
+        protected override LiteDatabase Glb(string p = null)
+        {
+            return new LiteDatabase(AppDomain.CurrentDomain.BaseDirectory + Sx.Xn);
+        }
+
+        private bool Check<T>() where T : IId
+        {
+            // Takes the largest stored Id, compared as SqlGuid; it is Null when the collection is
+            // empty, and then the check passes.
+            var parentId = this.Db(db => db.GetCollection<T>().FindAll().Select(p => p.Id.ToSqlGuid()).OrderByDescending(p => p).FirstOrDefault());
+            if (!parentId.IsNull)
+            {
+                // A NewId guid increases with time when ordered as SqlGuid, so a fresh one ought
+                // to sort above every stored id.
+                var newId = NewId.NextGuid().ToSqlGuid();
+                var list = new List<SqlGuid>();
+                list.Add(parentId.Value);
+                list.Add(newId);
+                // If the stored id still sorts higher, the clock has gone back since it was
+                // written, and the key is refused.
+                if (list.OrderByDescending(p => p).FirstOrDefault() != newId)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        internal bool AddKaMi(string key, string salt)
+        {
+            // The key is stored only if the clock check passes.
+            if (!Check<D23>())
+            {
+                return false;
+            }
+            var m = new D23 { K = key, S = salt };
+            this.Db(db =>
+            {
+                var col = db.GetCollection<D23>();
+                m.Id = (Guid)col.Insert(m);
+                return m;
+            });
+            return true;
+        }
+
+        internal D23 GetKaMi()
+        {
+            return Get<D23>();
+        }
+
+        internal D24 GetServer()
+        {
+            return Get<D24>();
+        }
+
+        private T Get<T>() where T : IId
+        {
+            return this.Db(db =>
+            {
+                var list = db.GetCollection<T>().FindAll().ToList();
+                // Uses SqlGuid ordering so that the newest NewId-based record comes first; this
+                // returns null when the collection is empty.
+                return list.OrderByDescending(p => p.Id.ToSqlGuid()).FirstOrDefault();
+            });
+        }
+    }
+}

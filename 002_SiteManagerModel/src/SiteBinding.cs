@@ -1,0 +1,14 @@
+namespace SiteManager.Model
+{
+    using Microsoft.Web.Administration;
+
+    /// <summary>
+    /// Pairs one IIS site with its application pool.
+    /// </summary>
+    internal class SiteBinding
+    {
+        public ApplicationPool Pool { get; set; }
+
+        public Site Site { get; set; }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlTypes;
+using System.Linq;
+using DwrUtility;
+using PelraVex.Common;
+using PelraVex.DataAccess;
+using PelraVex.Model;
+
+namespace Licensing.Handle
+{
+    /// <summary>
+    /// 站点操作
+    /// </summary>
+    internal class ProductHandler
+    {
+        private static readonly ProductDataAccess Da = new ProductDataAccess();
+
+        /// <summary>
+        /// 获取站点信息
+        /// </summary>
+        internal List<ProductInfo> GetSortedProducts()
+        {
+            return Da.Gcl().OrderBy(p => p.Sort).ThenBy(p => p.Name).ToList();
+        }
+
+        /// <summary>
+        /// 添加站点
+        /// </summary>
+        internal bool TryAddProducts(List<string> names, int sort, out string msg)
+        {
+            var datas = this.GetSortedProducts();
+            //判断站点重复
+            var nms = datas.Join(names, p => p.Name.ToLower(), p => p, (p, q) => q).ToList();
+            if (nms.Count > 0)
+            {
+                msg = string.Format(AppStrings.Sk, string.Join("/", nms));
+                return false;
+            }
+            //查找待添加信息
+            var st = sort;
+            var lst = names.Select(p => new ProductInfo
+            {
+                Guid = Guid.NewGuid(),
+                Name = p,
+                Sort = st++
+            }).ToList();
+            //试用版限制
+            if (AppState.A10 == CodeConstants.I)
+            {
+                if (AppState.A15)
+                {
+                    msg = AppStrings.Em;
+                    return false;
+                }
+                var strs = AppState.A8;
+                var lios = AppState.A9.OrderBy(p => p.Id.ToSqlGuid()).ToList();
+                if (strs[CodeConstants.Y + CodeConstants.E].Substring(CodeConstants.U, CodeConstants.I) !=
+                    lios[CodeConstants.Y].Id.ToString().Substring(CodeConstants.P, CodeConstants.I))
+                {
+                    msg = AppStrings.Em;
+                    return false;
+                }
+            }
+            else
+            {
+                if (datas.Count + lst.Count > 2)
+                {
+                    msg = AppStrings.Ki;
+                    return false;
+                }
+            }
+            //保存到数据库
+            if (Da.Acy(lst))
+            {
+                msg = null;
+                return true;
+            }
+            msg = AppStrings.Em;
+            return false;
+        }
+
+        /// <summary>
+        /// 删除站点
+        /// </summary>
+        internal bool DeleteProducts(List<int> ids)
+        {
+            return Da.Dcy(ids);
+        }
+
+        /// <summary>
+        /// 更改站点
+        /// </summary>
+        internal bool TryUpdateProduct(ProductInfo m, out string msg)
+        {
+            var datas = this.GetSortedProducts().Where(p => p.Guid != m.Guid).ToList();
+            //判断站点重复
+            if (datas.Exists(p => p.Name.IsEquals(m.Name)))
+            {
+                msg = string.Format(AppStrings.Sk, string.Join("/", m.Name));
+                return false;
+            }
+            //更新数据库
+            if (Da.Ucy(m))
+            {
+                msg = null;
+                return true;
+            }
+            msg = AppStrings.Ow;
+            return false;
+        }
+    }
+}

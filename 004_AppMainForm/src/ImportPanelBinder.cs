@@ -1,0 +1,438 @@
+using DwrUi;
+using DwrUtility;
+using Microsoft.Web.Administration;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using PelraVex.Common;
+using PelraVex.Handle;
+using PelraVex.Model;
+
+namespace App.MainForm
+{
+    /// <summary>
+    /// Wires the backup and restore panel of ImportForm. All UI updates from the workers go through
+    /// ProgressChanged and RunWorkerCompleted, so they run on the UI thread.
+    /// </summary>
+    class ImportPanelBinder
+    {
+        /// <summary>
+        /// The directory picker is wired for every session. The backup and restore handlers are
+        /// attached only when SessionState.C is true.
+        /// </summary>
+        internal static void BindEvents(ImportForm self)
+        {
+            self.tbxDir.Text = string.Format(Strings.Km, AppConfig.Rt);
+            //选择目录
+            self.btnSelDir.Click += (s, e) =>
+            {
+                // Fills tbxDir from a picker. Backups are written to the folder shown in tbxDir.
+                FormHelper.Sfr(self.tbxDir);
+            };
+            // Returning here leaves btnBak, btnSelFile and btnBack without handlers and cbxList
+            // unfilled, so those controls do nothing.
+            if (!SessionState.C)
+            {
+                return;
+            }
+            //备份网站
+            self.btnBak.Click += (s1, e1) =>
+            {
+                // When AppModel.A19 is false the user gets a message and no worker is started.
+                if (!AppModel.A19)
+                {
+                    FormHelper.Message(self.ParentForm, DatabaseSettings.Lr, 5000);
+                    return;
+                }
+                string dir = self.tbxDir.Text.Trim();
+                // Errors from creating the folder are swallowed on purpose. The Exists check below
+                // is what decides whether the backup can go ahead.
+                try
+                {
+                    System.IO.Directory.CreateDirectory(dir);
+                }
+                catch (Exception)
+                {
+                }
+                // This covers an empty path, an invalid path and a folder that could not be
+                // created.
+                if (!System.IO.Directory.Exists(dir))
+                {
+                    FormHelper.Message(self.ParentForm, Strings.Oa, 500);
+                    self.tbxDir.Focus();
+                    return;
+                }
+
+                // Keeps the caption so the completion handler can restore it. The button stays
+                // disabled while the backup runs, which stops a second run from starting.
+                var @default = self.btnBak.Text;
+                self.btnBak.Text = Strings.Ne;
+                self.btnBak.Enabled = false;
+                var bgw = new BackgroundWorker() { WorkerReportsProgress = true };
+                // Runs on a pool thread, so it must not touch controls. Results are passed back
+                // through ReportProgress: 10 carries an error text and 20 carries the path of the
+                // created file.
+                bgw.DoWork += (s, e) =>
+                {
+                    string text, file;
+                    if (!FormHelper.Bu(dir, out text, out file))
+                    {
+                        bgw.ReportProgress(10, text);
+                        return;
+                    }
+
+                    bgw.ReportProgress(20, file);
+                };
+                bgw.ProgressChanged += (s, e) =>
+                {
+                    // The percentage is used as a message code, not as progress. Any other value
+                    // is ignored.
+                    if (e.ProgressPercentage == 10)
+                    {
+                        FormHelper.Message(self.ParentForm, (string)e.UserState, 3000);
+                    }
+                    else if (e.ProgressPercentage == 20)
+                    {
+                        FormHelper.Success(self.ParentForm, Strings.Va, 1000);
+                        // Opens Explorer at the new backup file, with the file selected.
+                        ProcessHelper.OpenDirSelectFile((string)e.UserState);
+                    }
+                };
+                // Runs on success and on failure, so the button always comes back.
+                bgw.RunWorkerCompleted += (s, e) =>
+                {
+                    self.btnBak.Text = @default;
+                    self.btnBak.Enabled = true;
+                };
+                bgw.RunWorkerAsync();
+            };
+            //导入网站
+            //选择文件
+            self.btnSelFile.Click += (s, e) =>
+            {
+                FormHelper.Sfe(self.tbxFile, self.tbxDir.Text, Strings.Ur, Strings.Wx, null);
+            };
+            // Fills cbxList with the conflict strategies 0 to 4. The value 0 means nothing has
+            // been chosen yet.
+            ComboBoxExtensions.Set1(self.cbxList);
+            self.btnBack.Click += (s, e) =>
+            {
+                self.tbxMsg.Text = "";
+                string file = self.tbxFile.Text.Trim();
+                // Crb validates the backup file path. On failure, err holds the text shown to the
+                // user.
+                if (!FormHelper.Crb(file, out string err))
+                {
+                    FormHelper.Message(self.ParentForm, err, 1000);
+                    self.tbxFile.Focus();
+                    return;
+                }
+                // The selected value is the strategy code as a string. A null SelectedValue would
+                // throw here.
+                int refreshStrategy = self.cbxList.SelectedValue.ToString().ToInt();
+                // A strategy must be picked. Opening the drop-down draws the user to it.
+                if (refreshStrategy == 0)
+                {
+                    FormHelper.Message(self.ParentForm, Strings.Du, 2000);
+                    self.cbxList.DroppedDown = true;
+                    return;
+                }
+
+                var obj = new Bdp() { A = refreshStrategy, B = file };
+                RestoreBackup(self, obj);
+            };
+        }
+
+        #region 方法
+
+        /// <summary>
+        /// Restores a backup on a worker thread. Progress codes are: 10 appends a line to the log,
+        /// 15 appends a line and shows it on the button, 20 appends a line and shows a warning box,
+        /// 90 reports success.
+        /// </summary>
+        static void RestoreBackup(ImportForm self, Bdp obj)
+        {
+            var txt = self.btnBack.Text;
+            self.btnBack.Text = Strings.Ny;
+            self.btnBack.Enabled = false;
+            var bgw = new BackgroundWorker() { WorkerReportsProgress = true };
+            bgw.DoWork += (s, e) =>
+            {
+                var param = (Bdp)e.Argument;
+                var thd = new Svb();
+                var banx = thd.Gbm(param.B, out string err);
+                // A null banx or a null Bdm both end up in the err branch.
+                var model = banx?.Bdm;
+                if (model == null)
+                {
+                    bgw.ReportProgress(20, err);
+                    return;
+                }
+
+                // A and B are compressed blocks that are decompressed further down. An empty block
+                // means the backup cannot be used.
+                if (model.A == null || model.A.Length == 0 || model.B == null || model.B.Length == 0)
+                {
+                    bgw.ReportProgress(20, Strings.Dj);
+                    return;
+                }
+
+                // Calls Bms.Rcg with the given value. A failure is logged and reported, and the
+                // worker carries on.
+                Action<string> pathBack = str =>
+                {
+                    bgw.ReportProgress(15, Strings.Qq);
+                    if (!Bms.Rcg(str, out string rcgErr))
+                    {
+                        bgw.ReportProgress(10, rcgErr);
+                        ErrorLog.Log(rcgErr);
+                    }
+
+                    bgw.ReportProgress(10, Strings.Lj);
+                };
+
+                // Strategy 4 wipes IIS and restores from the packaged archive in model.E. It
+                // returns before the merge path below.
+                if (param.A == 4)
+                {
+                    bgw.ReportProgress(10, Strings.Pw);
+                    // default1 comes from Bcg. Every later failure in this branch passes it to
+                    // pathBack.
+                    if (!Bms.Bcg(out string default1, out err))
+                    {
+                        bgw.ReportProgress(20, err);
+                        bgw.ReportProgress(10, Strings.Ax);
+                        pathBack(default1);
+                        return;
+                    }
+
+                    bgw.ReportProgress(10, Strings.Ub);
+                    if (!new Svb().Cas(out err))
+                    {
+                        //还原失败
+                        bgw.ReportProgress(20, err);
+                        bgw.ReportProgress(10, Strings.Ub);
+                        pathBack(default1);
+                        return;
+                    }
+
+                    // The temporary archive is written under the Logs folder with a fresh GUID as
+                    // its name, so runs do not collide. It is deleted right after extraction.
+                    var file = $@"{AppConfig.Rt}\Logs\{Guid.NewGuid()}";
+                    System.IO.File.WriteAllBytes(file, model.E);
+                    if (System.IO.File.Exists(file))
+                    {
+                        string tempDir = string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), model.D);
+                        bgw.ReportProgress(10, Strings.Qc);
+                        // A Dbu failure here is only logged. The restore goes on regardless.
+                        if (!Bms.Dbu(model.D, out err))
+                        {
+                            bgw.ReportProgress(10, Strings.Ip);
+                            ErrorLog.Log(err + ":" + default1);
+                        }
+                        TempCleaner.Wow();
+                        bgw.ReportProgress(10, Strings.Rm);
+                        // The result is captured before the temp file is deleted, so the archive
+                        // is removed whether or not extraction worked.
+                        bool flag = ZipHelper.Decompression(file, tempDir, out err);
+                        FileHelper.DeleteFile(file, true);
+                        if (!flag)
+                        {
+                            bgw.ReportProgress(10, err);
+                            bgw.ReportProgress(10, Strings.Yc);
+                            pathBack(default1);
+                            return;
+                        }
+
+                        // Extraction can succeed without producing tempDir. That case also
+                        // triggers a rollback.
+                        if (!System.IO.Directory.Exists(tempDir))
+                        {
+                            bgw.ReportProgress(10, Strings.Bp);
+                            pathBack(default1);
+                            return;
+                        }
+
+                        bgw.ReportProgress(10, Strings.Ma);
+                        pathBack(model.D);
+                        bgw.ReportProgress(10, Strings.Md);
+                        bgw.ReportProgress(10, Strings.Kb);
+                        if (!Bms.Dbu(default1, out err))
+                        {
+                            bgw.ReportProgress(10, Strings.Ss);
+                            ErrorLog.Log(err + ":" + default1);
+                        }
+                        if (!Bms.Dbu(model.D, out err))
+                        {
+                            bgw.ReportProgress(10, Strings.Gx);
+                            ErrorLog.Log(err + ":" + default1);
+                        }
+                        // Sends 90 with no payload, so the UI shows the generic success text
+                        // instead of counts.
+                        if (new Svb().Ubb(param, banx, out err))
+                        {
+                            bgw.ReportProgress(90);
+                        }
+                        else
+                        {
+                            bgw.ReportProgress(20, err);
+                        }
+                    }
+                    return;
+                }
+
+                // h holds the application pool data and i holds the site data. Strategy 2 and
+                // strategy 3 rewrite these before import.
+                var h = Encoding.UTF8.GetString(CompressHelper.Decompress(model.A));
+                var i = Encoding.UTF8.GetString(CompressHelper.Decompress(model.B));
+                // Strategy 2 skips clashes: Rbn and Rsb get the existing pool and site names and
+                // return the lists they changed, which are reported.
+                if (param.A == 2)
+                {
+                    //应用程序池
+                    ServerManager sm = new ServerManager();
+                    List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
+                    List<string> appPools2;
+                    h = Bms.Rbn(h, appPools, out appPools2);
+                    bgw.ReportProgress(10, string.Format(Strings.Lg, string.Join("、", appPools2)));
+                    //网站
+                    List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
+                    List<string> sites2;
+                    i = Bms.Rsb(i, sites, out sites2);
+                    bgw.ReportProgress(10, string.Format(Strings.Mx, string.Join("、", sites2)));
+                }
+                else if (param.A == 3)
+                {
+                    //覆盖现有的冲突
+                    ServerManager sm = new ServerManager();
+                    List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
+                    List<string> addSites = Bms.Gs(i);
+                    //取出与现有重复的网站
+                    var adds = sites.Join(addSites, p => p.ToLower(), p => p.ToLower(), (p, q) => p).ToList();
+                    if (new Svb().Dss(adds, out string err2, false))
+                    {
+                        //应用程序池
+                        List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
+                        h = Bms.Rbn(h, appPools, out List<string> appPools2);
+                        bgw.ReportProgress(10, string.Format(Strings.Wc, string.Join("、", appPools2)));
+                    }
+                    else
+                    {
+                        ErrorLog.Log(err2);
+                        bgw.ReportProgress(20, err2);
+                        return;
+                    }
+                }
+
+                //导入的应用程序池数,导入的网站数
+                int c = Bms.Gpc(h).Count, d = Bms.Gsc(i).Count;
+                if (c > 0 || d > 0)
+                {
+                    Action<string> action = n =>
+                    {
+                        bgw.ReportProgress(10, Strings.Kb);
+                        if (!Bms.Dbu(n, out err))
+                        {
+                            bgw.ReportProgress(10, Strings.Ss);
+                            ErrorLog.Log(err + ":" + n);
+                        }
+                    };
+                    Action<string> action2 = p =>
+                    {
+                        bgw.ReportProgress(10, p);
+                    };
+                    // On failure, text still goes to pathBack and to action, so cleanup uses
+                    // whatever value Sbd returned.
+                    if (!Bms.Sbd(h, i, out string sbdErr, action2, out string text))
+                    {
+                        //还原失败,清空IIS工作目录
+                        bgw.ReportProgress(20, sbdErr);
+                        pathBack(text);
+                        action(text);
+                        bgw.ReportProgress(10, Strings.Ki);
+                        return;
+                    }
+
+                    // action is run on success as well, with the text returned by Sbd.
+                    action(text);
+                }
+
+                //保存数据库
+                if (new Svb().Ubb(param, banx, out string err3))
+                {
+                    // Sends 90 with the pool count c as Key and the site count d as Value.
+                    bgw.ReportProgress(90, new KeyValue<int, int>() { Key = c, Value = d });
+                }
+                else
+                {
+                    bgw.ReportProgress(20, err3);
+                }
+            };
+            bgw.ProgressChanged += (s, e) =>
+            {
+                if (e.ProgressPercentage == 10)
+                {
+                    AppendMessage(self, (string)e.UserState);
+                }
+                else if (e.ProgressPercentage == 15)
+                {
+                    AppendMessage(self, (string)e.UserState);
+                    self.btnBack.Text = (string)e.UserState;
+                }
+                else if (e.ProgressPercentage == 20)
+                {
+                    AppendMessage(self, (string)e.UserState);
+                    // Shows a modal box on the UI thread. Later progress messages are handled only
+                    // after it is closed.
+                    MessageBox.Show((string)e.UserState, Strings.Jf, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                }
+                else if (e.ProgressPercentage == 90)
+                {
+                    string text2;
+                    // A null state comes from the strategy 4 path. A KeyValue comes from the merge
+                    // path.
+                    if (e.UserState == null)
+                    {
+                        text2 = Strings.If;
+                    }
+                    else
+                    {
+                        KeyValue<int, int> keyValue = (KeyValue<int, int>)e.UserState;
+                        text2 = string.Format(Strings.Us, keyValue.Key, keyValue.Value);
+                    }
+
+                    AppendMessage(self, text2);
+                    FormHelper.Success(self.ParentForm, text2, 2000);
+                }
+            };
+            // Always re-enables the button and restores the caption saved before the run.
+            bgw.RunWorkerCompleted += (s, e) =>
+            {
+                self.btnBack.Enabled = true;
+                self.btnBack.Text = txt;
+            };
+            bgw.RunWorkerAsync(obj);
+        }
+
+        /// <summary>
+        /// Adds a timestamped line to tbxMsg. Blank messages are dropped, so a null err shows
+        /// nothing.
+        /// </summary>
+        static void AppendMessage(ImportForm self, string msg)
+        {
+            if (msg.IsWhiteSpace())
+            {
+                return;
+            }
+            msg = string.Format(Strings.Vs, DateTime.Now, msg);
+            var str = self.tbxMsg.Text.TrimEndSlash();
+            // Avoids a leading blank line when the log is empty.
+            self.tbxMsg.Text = str.IsWhiteSpace() ? msg : str + "\r\n" + msg;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,182 @@
+using DwrUi.Forms;
+using DwrUtility;
+using LiteDB;
+using System;
+using System.Windows.Forms;
+using System.IO;
+using System.Threading.Tasks;
+using PelraVex.Model;
+using DwrUi.Comm;
+using System.ComponentModel;
+using Microsoft.Web.Administration;
+using PelraVex.Handle;
+using PelraVex.Common;
+
+namespace App.MainForm
+{
+    class MainFormStartup
+    {
+        static string LoadingV1V0
+        {
+            get
+            {
+                return string.Format(Strings.My, AppConfig.R);
+            }
+        }
+        static string LoadingV1V1
+        {
+            get
+            {
+                return string.Format(Strings.Hm, LoadingV1V0);
+            }
+        }
+        /// <summary>
+        /// Starts the background load, then uses the string it returns as the password for the
+        /// stored-setting database.
+        /// </summary>
+        internal static void RunStartup(MainWindow self)
+        {
+            Bootstrapper dih = new Bootstrapper();
+
+            var V1V0 = LoadingV1(self);
+
+            LoadStoredSetting(V1V0);
+        }
+        /// <summary>
+        /// LoadingV1==进度条
+        /// </summary>
+        /// <param name="self"></param>
+        static string LoadingV1(MainWindow self)
+        {
+            BackgroundWorker bw = new BackgroundWorker()
+            {
+                WorkerReportsProgress = true,
+            };
+            // Runs on the worker thread. It reports codes 10, 90 and 80, which the ProgressChanged
+            // handler maps to UI actions.
+            bw.DoWork += new DoWorkEventHandler((object s, DoWorkEventArgs e) =>
+            {
+                bw.ReportProgress(10);
+
+                // Blocks the worker until every task in AppModel.A12 finishes, so the session load
+                // never starts before them.
+                Task.WaitAll(AppModel.A12);
+
+                if (AppModel.A19)
+                {
+                    bw.ReportProgress(90);
+                }
+
+                bool b1 = new SessionLoader().A1(out SessionInfo cv1);
+
+                if (b1)
+                {
+                    bw.ReportProgress(80, cv1);
+                }
+
+                e.Result = (object)b1;
+                return;
+
+
+            });
+            // Dispatched by BackgroundWorker, so the title and progress form can be touched here
+            // when the worker was started from the UI thread.
+            bw.ProgressChanged += new ProgressChangedEventHandler((object s, ProgressChangedEventArgs e) =>
+            {
+                if (e.ProgressPercentage == 10)
+                {
+                    self.Text = LoadingV1V0;
+                }
+
+                if (e.ProgressPercentage == 90)
+                {
+                    self.Text = LoadingV1V1;
+                }
+
+                if (e.ProgressPercentage == 80)
+                {
+                    FormHelper.Of(self, new ProgressForm(true));
+                }
+            });
+
+            bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((object s, RunWorkerCompletedEventArgs e) =>
+            {
+                // A null result selects style 1; any result, true or false, selects 2.
+                int V1V2 = e.Result == null ? 1 : 2;
+                Notifier.B(Strings.Kf, Strings.Im, Strings.Nq, V1V2);
+            });
+
+            bw.RunWorkerAsync();
+
+            // Returns at once without waiting for the worker, so the value is read before the
+            // background load completes.
+            return SessionState.B;
+        }
+
+        static void LoadStoredSetting(string s)
+        {
+            // No password means no database can be opened, so nothing is restored.
+            if (s.IsWhiteSpace())
+            {
+                return;
+            }
+            string ad = string.Format(DatabaseSettings.Wd, AppConfig.Rts);
+            if (!File.Exists(ad))
+            {
+                return;
+            }
+
+            // Any failure, such as a wrong password or an unreadable file, is swallowed and leaves
+            // the stored login unrestored.
+            try
+            {
+            LiteDatabase ldb = new LiteDatabase(dfs: new FileDiskService(ad),
+                mapper: null,
+                password: s,
+                timeout: null,
+                initialSize: 5000,
+                logger: null);
+            // Disposes the database on every early return as well.
+            using (ldb)
+            {
+                var cl = ldb.GetCollection<StoredSetting>(DatabaseSettings.Wi);
+                // The remembered login is kept as the single record with id 1.
+                var wt = cl.FindById(1);
+                if (wt == null)
+                {
+                    return;
+                }
+
+                if (wt.B.IsWhiteSpace())
+                {
+                    return;
+                }
+
+                var r = SessionState.A(AppConfig.Rts, out string mc);
+
+                if (r == false)
+                {
+                    return;
+                }
+                if (mc.IsWhiteSpace())
+                {
+                    return;
+                }
+
+                // Restores only when the stored value matches the one SessionState.A reports for
+                // this machine.
+                if (!(wt.B.IsEquals(mc)))
+                {
+                    return;
+                }
+
+                AppModel.A = wt.A;
+                AppModel.B = wt.B;
+                SessionState.C = true;
+            }
+        }catch
+            {
+            }
+        }
+    }
+}
