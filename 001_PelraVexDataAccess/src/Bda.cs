@@ -37,7 +37,7 @@ namespace PelraVex.DataAccess
         /// 获取数据源
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
-        protected List<T> GetList<T>(string tb) where T : IDb
+        protected List<T> GetList<T>(string tb) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -52,7 +52,7 @@ namespace PelraVex.DataAccess
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
         /// <param name="m">被添加数据</param>
-        protected bool Add<T>(string tb, T m) where T : IDb
+        protected bool Add<T>(string tb, T m) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -69,7 +69,7 @@ namespace PelraVex.DataAccess
         /// 批量添加数据
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
-        protected int AddBulk<T>(string tb, List<T> list) where T : IDb
+        protected int AddBulk<T>(string tb, List<T> list) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -84,7 +84,7 @@ namespace PelraVex.DataAccess
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
         /// <param name="m">更新后的数据</param>
-        protected bool Update<T>(string tb, T m) where T : IDb
+        protected bool Update<T>(string tb, T m) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -96,7 +96,7 @@ namespace PelraVex.DataAccess
         /// 批量更新数据
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
-        protected int UpdateBulk<T>(string tb, List<T> list) where T : IDb
+        protected int UpdateBulk<T>(string tb, List<T> list) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -111,7 +111,7 @@ namespace PelraVex.DataAccess
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
         /// <param name="id">数据记录的Id</param>
-        protected bool Delete<T>(string tb, int id) where T : IDb
+        protected bool Delete<T>(string tb, int id) where T : IKeyed
         {
             using (var db = Glb())
             {
@@ -124,7 +124,7 @@ namespace PelraVex.DataAccess
         /// </summary>
         /// <param name="tb">集合名，相当数据表</param>
         /// <param name="ids">被删除数据的Id集合</param>
-        protected int DeleteMany<T>(string tb, List<int> ids) where T : IDb
+        protected int DeleteMany<T>(string tb, List<int> ids) where T : IKeyed
         {
             using (var db = Glb())
             {

@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// One numbered piece of text. Number gives its place when pieces are put back together in

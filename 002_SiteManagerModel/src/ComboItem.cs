@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Dropdown entry. The text shown and the value used are fixed when the item is built and

@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     using System;
 

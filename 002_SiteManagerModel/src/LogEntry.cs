@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Keyed entry with a numeric value and a label.

@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Fixed integer tables. Each call builds and returns a new array, so a caller that changes the

@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Tracks retries. Attempts and NextAttemptTicks are longs, and NextAttemptTicks is in the same

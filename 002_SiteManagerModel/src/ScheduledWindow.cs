@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Same shape as TimeWindow plus Mode, which starts at 0.

@@ -1,4 +1,4 @@
-namespace SiteManager.Model
+namespace PelraVex.Model
 {
     /// <summary>
     /// Window from Begin to End, tied to one McId. Nothing here checks that Begin is not after End.

@@ -4,7 +4,7 @@ using PelraVex.Common;
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 初始化加载
@@ -14,20 +14,20 @@ namespace Licensing.Handle
         internal static void InitializeState()
         {
             var r = string.Format(PathFormats.Gx, PelraVex.Common.AppConfig.Rt);
-            AppState.A5 = PelraVex.Common.AppConfig.Rt;
-            AppState.A3 = string.Format(PathFormats.Df, r);
-            AppState.A4 = string.Format(PathFormats.Cu, r);
-            AppState.A7 = MessageCodes.A;
-            var a = EncryptionHelper.Md5(AppState.A7).Substring(13, 7);
-            AppState.A6 = string.Join("", a.Reverse());
-            AppState.A8 = StoredStringLoader.GetStoredStrings();
-            AppState.A9 = KeyListLoader.GetKeyList();
-            LicenseKeyLoader.LoadLicenseKey(AppState.A8);
-            var l = AppState.A8 != null && AppState.A8.Length > CodeConstants.O ? AppState.A8[CodeConstants.O].ToLong() : 0;
+            GlobalState.AuthToken = PelraVex.Common.AppConfig.Rt;
+            GlobalState.ServerAddress = string.Format(PathFormats.Df, r);
+            GlobalState.UserName = string.Format(PathFormats.Cu, r);
+            GlobalState.DefaultSite = MessageCodes.A;
+            var a = GlobalState.DefaultSite.ToMd5().Substring(13, 7);
+            GlobalState.BaseUrl = string.Join("", a.Reverse());
+            GlobalState.ExcludedNames = StoredStringLoader.GetStoredStrings();
+            GlobalState.KeyLabels = KeyListLoader.GetKeyList();
+            LicenseKeyLoader.LoadLicenseKey(GlobalState.ExcludedNames);
+            var l = GlobalState.ExcludedNames != null && GlobalState.ExcludedNames.Length > CodeConstants.O ? GlobalState.ExcludedNames[CodeConstants.O].ToLong() : 0;
             //本地信息与加载信息不一致
-            if (AppState.A8 != null && AppState.A8.Length > CodeConstants.O && l > AppState.A11)
+            if (GlobalState.ExcludedNames != null && GlobalState.ExcludedNames.Length > CodeConstants.O && l > GlobalState.LastSyncTicks)
             {
-                AppState.A11 = l;
+                GlobalState.LastSyncTicks = l;
             }
         }
     }

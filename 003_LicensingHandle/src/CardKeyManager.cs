@@ -5,7 +5,7 @@ using PelraVex.Common;
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 卡密操作
@@ -23,20 +23,20 @@ namespace Licensing.Handle
             //创建卡密
             var eddzb = new Random().Next(tsrsmm[CodeConstants.P], tsrsmm[CodeConstants.E]).ToString();
             var violet = eddzb.ToMd5().Substring(tsesmm[CodeConstants.O], tsesmm[CodeConstants.P]);
-            var k = new CardKeyEntry
+            var k = new NamedKey
             {
-                S = eddzb,
-                K = code.EncryptDes(violet)
+                Name = eddzb,
+                Key = code.EncryptDes(violet)
             };
-            Da.AddKaMi(k.K, k.S);
+            Da.AddKaMi(k.Key, k.Name);
         }
         public bool AddReg(string key)
         {
             try
             {
                 var yanzc = key.DecryptDes(EnKey);
-                var n = yanzc.Gm<LicenseKeyInfo>();
-                if (n == null || n.Id != MessageCodes.A)
+                var n = yanzc.ToDeserialize<TickMark>();
+                if (n == null || n.McId != MessageCodes.A)
                 {
                     return false;
                 }
@@ -60,10 +60,10 @@ namespace Licensing.Handle
                 return null;
             }
             var tsesmm = "0|10|2|8".Split('|').Select(int.Parse).ToArray();
-            var violet = tsm.S.ToMd5().Substring(tsesmm[CodeConstants.O], tsesmm[CodeConstants.T]);
+            var violet = tsm.Name.ToMd5().Substring(tsesmm[CodeConstants.O], tsesmm[CodeConstants.T]);
             try
             {
-                return tsm.K.DecryptDes(violet);
+                return tsm.Key.DecryptDes(violet);
             }
             catch (Exception)
             {

@@ -1,7 +1,7 @@
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 程序操作
@@ -10,12 +10,12 @@ namespace Licensing.Handle
     {
         private static readonly ConfigDataAccess Da = new ConfigDataAccess();
 
-        private static AppConfig Current { get; set; }
+        private static Cfm Current { get; set; }
 
         /// <summary>
         /// 获取数据
         /// </summary>
-        internal AppConfig Get()
+        internal Cfm Get()
         {
             if (Current == null)
             {
@@ -27,7 +27,7 @@ namespace Licensing.Handle
         /// <summary>
         /// 更新数据
         /// </summary>
-        internal bool UpdateSettings(AppConfig m)
+        internal bool UpdateSettings(Cfm m)
         {
             var b = Da.Update(m);
             if (b)

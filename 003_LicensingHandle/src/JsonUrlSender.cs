@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     internal class JsonUrlSender
     {

@@ -6,23 +6,23 @@ using LiteDB;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 根数据加载
     /// </summary>
     internal class KeyListLoader
     {
-        internal static List<KeyRecord> GetKeyList()
+        internal static List<KeyLabel> GetKeyList()
         {
-            if (!AppState.A4.Fe())
+            if (!GlobalState.UserName.FileExists())
             {
                 return null;
             }
             try
             {
-                using var liteDatabase = new LiteDatabase(new FileDiskService(AppState.A4, false), null, AppState.A8[CodeConstants.P]);
-                return liteDatabase.GetCollection<KeyRecord>(PathFormats.Ni).FindAll()
+                using var liteDatabase = new LiteDatabase(new ConnectionString { Filename = GlobalState.UserName, Password = GlobalState.ExcludedNames[CodeConstants.P] });
+                return liteDatabase.GetCollection<KeyLabel>(PathFormats.Ni).FindAll()
                     .OrderBy(p => p.Id.ToSqlGuid()).ToList();
             }
             catch (Exception)

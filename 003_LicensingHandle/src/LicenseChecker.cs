@@ -4,7 +4,7 @@ using DwrUtility;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 许可操作
@@ -23,7 +23,7 @@ namespace Licensing.Handle
 
         private static LicenseRequest CreateRequest()
         {
-            if (AppState.A15 && AppState.A10 == CodeConstants.I)
+            if (GlobalState.IsDataEmpty && GlobalState.RefreshSeconds == CodeConstants.I)
             {
                 Cms.B(AppStrings.Eh, AppStrings.Ye, AppStrings.Mu, CodeConstants.U);
                 Cms.B(AppStrings.Eh, AppStrings.Ye, AppStrings.De, false);
@@ -31,22 +31,21 @@ namespace Licensing.Handle
             return new LicenseRequest
             {
                 C = MessageCodes.A,
-                B = AppState.A10 == CodeConstants.I
+                B = GlobalState.RefreshSeconds == CodeConstants.I
             };
         }
 
         private static bool SendRequest(LicenseRequest m)
         {
-            var p = Dih.A.Result;
-            var b = new ApiRequest
-            {
-                S = JsonSerializer.D1(new LicenseRequestData
+            var p = Bootstrapper.A.Result;
+            var b = new ResponsePayload            {
+                Value = JsonSerializer.D1(new LicenseRequestData
                 {
                     E = PelraVex.Common.AppConfig.R,
                     C = m.C,
                     B = m.B,
                     A = DateTime.Now.Ticks,
-                    F = (m.B && AppState.A8 != null && AppState.A8.Length > 0 ? AppState.A8[0] : null),
+                    F = (m.B && GlobalState.ExcludedNames != null && GlobalState.ExcludedNames.Length > 0 ? GlobalState.ExcludedNames[0] : null),
                     G = p.A,
                     H = p.B,
                     I = p.C,
@@ -58,7 +57,7 @@ namespace Licensing.Handle
                     O = p.I
                 })
             };
-            var i = new Jar(Osa.A.Select(n => JsonHelper.Tes(n) + Osa.B()).ToList());
+            var i = new JsonUrlSender(DataSourceList.GetB3.Select(n => n.TrimTrailingSlash() + DataSourceList.B()).ToList());
             var o = i.SendJsonToUrls(b);
             if (string.IsNullOrWhiteSpace(o))
             {
@@ -67,20 +66,20 @@ namespace Licensing.Handle
             }
             try
             {
-                var s = JsonHelper.ToDeserialize<ApiResponse>(o);
-                if (s is not { Code: 0 } || string.IsNullOrWhiteSpace(s.Data.S))
+                var s = CommonExtensions.ToDeserialize<ApiResponse>(o);
+                if (s is not { Code: 0 } || string.IsNullOrWhiteSpace(s.Data.Value))
                 {
                     Nvh.Ini(true);
                     return false;
                 }
-                var r = JsonSerializer.D2<LicenseResponseData>(s.Data.S);
+                var r = JsonSerializer.D2<RetryInfo>(s.Data.Value);
                 if (r is null)
                 {
                     Nvh.Ini(true);
                     return false;
                 }
                 var a = r.ApplyLicense(m);
-                Svh.A(r.E);
+                Svh.A(r.NextAttemptTicks);
                 Nvh.Ini(a);
                 return a;
             }

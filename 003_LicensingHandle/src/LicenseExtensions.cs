@@ -5,25 +5,25 @@ using LiteDB;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 允许续签
     /// </summary>
     internal static class LicenseExtensions
     {
-        internal static bool ApplyLicense(this LicenseResponseData e, LicenseRequest m)
+        internal static bool ApplyLicense(this RetryInfo e, LicenseRequest m)
         {
-            E.G18 = e.F;
+            E.G18 = e.LastError;
             e.UpdateLocalTime();
-            WriteTimestamp(e.A);
-            ReencryptionService.ReencryptRecords(m.B, e.B);
-            return e.D;
+            WriteTimestamp(e.Attempts);
+            ReencryptionService.ReencryptRecords(m.B, e.IsPending);
+            return e.IsFailed;
         }
         /// <summary>
         /// 调整本地时间
         /// </summary>
-        private static void UpdateLocalTime(this LicenseResponseData e)
+        private static void UpdateLocalTime(this RetryInfo e)
         {
             var d = string.Format(AppStrings.Wd, PelraVex.Common.AppConfig.Rts);
             //使用的时候才调整本地时间
@@ -33,14 +33,14 @@ namespace Licensing.Handle
             }
             try
             {
-                using var liteDatabase = new LiteDatabase(new FileDiskService(d, false), null, Hrs.B);
-                var col = liteDatabase.GetCollection<MachineRecord>(AppStrings.Wi);
+                using var liteDatabase = new LiteDatabase(new ConnectionString { Filename = d, Password = SessionState.B });
+                var col = liteDatabase.GetCollection<LogEntry>(AppStrings.Wi);
                 var cei = col.FindById(1);
                 if (cei == null)
                 {
                     return;
                 }
-                cei.A = e.E;
+                cei.Value = e.NextAttemptTicks;
                 col.Update(cei);
             }
             catch (Exception)
@@ -51,24 +51,24 @@ namespace Licensing.Handle
 
         private static void WriteTimestamp(long t)
         {
-            if (!AppState.A3.Fe())
+            if (!GlobalState.ServerAddress.FileExists())
             {
                 return;
             }
             try
             {
-                using var liteDatabase = new LiteDatabase(new FileDiskService(AppState.A3, false), null, AppState.A6);
-                var sc = liteDatabase.GetCollection<StoredProfile>(PathFormats.Hn);
+                using var liteDatabase = new LiteDatabase(new ConnectionString { Filename = GlobalState.ServerAddress, Password = GlobalState.BaseUrl });
+                var sc = liteDatabase.GetCollection<Preset>(PathFormats.Hn);
                 var sg = sc.FindAll().FirstOrDefault();
-                if (string.IsNullOrWhiteSpace(sg?.S))
+                if (string.IsNullOrWhiteSpace(sg?.Label))
                 {
                     return;                    
                 }
 
-                var sa = sg.S.ToDeserialize<string[]>();
+                var sa = sg.Label.ToDeserialize<string[]>();
                 sa[CodeConstants.O] = t.ToString();
 
-                sg.S = sa.ToSerialize();
+                sg.Label = sa.ToSerialize();
                 sc.Update(sg);
             }
             catch (Exception)

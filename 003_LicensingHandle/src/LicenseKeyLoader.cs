@@ -4,7 +4,7 @@ using DwrUtility;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 授权信息加载
@@ -36,7 +36,7 @@ namespace Licensing.Handle
                 };
                 var c = string.Join("", b);
                 var d = a[CodeConstants.R + CodeConstants.W].DecryptDes(c);
-                AppState.A21 = d.ToInt();
+                GlobalState.LeftWidth = d.ToInt();
             }
             catch (Exception)
             {

@@ -7,7 +7,7 @@ using PelraVex.Common;
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 续期操作
@@ -54,11 +54,10 @@ namespace Licensing.Handle
                 B = k,
                 C = PelraVex.Common.AppConfig.R
             };
-            var mma = new ApiRequest
-            {
-                S = JsonSerializer.D1(ftc)
+            var mma = new ResponsePayload            {
+                Value = JsonSerializer.D1(ftc)
             };
-            var pk = new RemoteJsonPoster(DataSourceList.GetB3.Select(p => JsonHelper.Tes(p) + DataSourceList.GetC1()).ToList());
+            var pk = new RemoteJsonPoster(DataSourceList.GetB3.Select(p => p.TrimTrailingSlash() + DataSourceList.GetC1()).ToList());
             var dl = pk.SendJsonForContent(mma);
             if (string.IsNullOrWhiteSpace(dl))
             {
@@ -67,22 +66,21 @@ namespace Licensing.Handle
             try
             {
                 var r = dl.ToDeserialize<ApiResponse>();
-                if (r is not { Code: 0 } || string.IsNullOrWhiteSpace(r.Data?.S))
+                if (r is not { Code: 0 } || string.IsNullOrWhiteSpace(r.Data?.Value))
                 {
                     return false;
                 }
-                var y = JsonSerializer.D2<ActivationResponseData>(r.Data.S);
-                if (string.IsNullOrWhiteSpace(y.Pw) || y.Kvs == null || y.Kvs.Count < 10)
+                var y = JsonSerializer.D2<Credentials>(r.Data.Value);
+                if (string.IsNullOrWhiteSpace(y.Password) || y.Entries == null || y.Entries.Count < 10)
                 {
                     return false;
                 }
 
-                ftc.D = y.Kvs[CodeConstants.U];
-                var mmb = new ApiRequest
-                {
-                    S = JsonSerializer.D1(ftc)
+                ftc.D = y.Entries[CodeConstants.U];
+                var mmb = new ResponsePayload                {
+                    Value = JsonSerializer.D1(ftc)
                 };
-                var pk2 = new RemoteJsonPoster(DataSourceList.GetB3.Select(p => JsonHelper.Tes(p) + DataSourceList.GetC2()).ToList());
+                var pk2 = new RemoteJsonPoster(DataSourceList.GetB3.Select(p => p.TrimTrailingSlash() + DataSourceList.GetC2()).ToList());
                 var dl2 = pk2.SendJsonForBytes(mmb);
                 if (dl2 is null)
                 {
@@ -104,8 +102,8 @@ namespace Licensing.Handle
                     File.Delete(pf);
                 }
 
-                var csa = y.Kvs.ToSerialize();
-                new ProfileDataAccess().Prs(csa, pf, y.Pw, PathFormats.Hn);
+                var csa = y.Entries.ToSerialize();
+                new ProfileDataAccess().Prs(csa, pf, y.Password, PathFormats.Hn);
                 return File.Exists(kf) && File.Exists(pf);
             }
             catch (Exception)

@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 授权处理
@@ -15,9 +15,9 @@ namespace Licensing.Handle
         /// 获取授权
         /// </summary>
         /// <returns></returns>
-        internal LicenseResult GetLicense()
+        internal DateRange GetLicense()
         {
-            if (AppState.A8 == null || AppState.A8.Length == 0)
+            if (GlobalState.ExcludedNames == null || GlobalState.ExcludedNames.Length == 0)
             {
                 return Error(AppStrings.Sa);
             }
@@ -25,7 +25,7 @@ namespace Licensing.Handle
             var dir = string.Format(PathFormats.Gx, PelraVex.Common.AppConfig.Rt);
             var ezf = string.Format(PathFormats.Cu, dir);
             // Nothing is sent unless the local file exists and A10 matches the expected code.
-            if (!File.Exists(ezf) || AppState.A10 != CodeConstants.I)
+            if (!File.Exists(ezf) || GlobalState.RefreshSeconds != CodeConstants.I)
             {
                 return Error(AppStrings.Gr);
             }
@@ -33,12 +33,12 @@ namespace Licensing.Handle
             var act = JsonSerializer.D1(new LicenseRequest2
             {
                 A = MessageCodes.A,
-                B = AppState.A8[0]
+                B = GlobalState.ExcludedNames[0]
             });
 
             // Each source entry is formatted into an upload URL, and the uploader tries them in
             // this order.
-            var list = DataSourceList.GetB3.Select(p => string.Format(AppStrings.Ab, JsonHelper.Tes(p))).ToList();
+            var list = DataSourceList.GetB3.Select(p => string.Format(AppStrings.Ab, p.TrimTrailingSlash())).ToList();
             var cloud = new RemoteFileUploader(list);
             var res = cloud.UploadFileToUrls(ezf, act);
             return ParseResponse(res);
@@ -49,7 +49,7 @@ namespace Licensing.Handle
         /// </summary>
         /// <param name="d"></param>
         /// <returns></returns>
-        private LicenseResult ParseResponse(string d)
+        private DateRange ParseResponse(string d)
         {
             if (string.IsNullOrWhiteSpace(d))
             {
@@ -57,16 +57,16 @@ namespace Licensing.Handle
             }
             try
             {
-                var m = JsonHelper.ToDeserialize<ApiResponse>(d);
-                // The wrapper must have Code 0 and a non-blank Data.S before the payload is read.
+                var m = CommonExtensions.ToDeserialize<ApiResponse>(d);
+                // The wrapper must have Code 0 and a non-blank Data.Value before the payload is read.
                 // A null Data throws here, and the catch turns that into an error result.
                 if (m == null || m.Code != 0 ||
-                    string.IsNullOrWhiteSpace(m.Data.S))
+                    string.IsNullOrWhiteSpace(m.Data.Value))
                 {
                     return Error(AppStrings.Dt);
                 }
 
-                return JsonSerializer.D2<LicenseResult>(m.Data.S);
+                return JsonSerializer.D2<DateRange>(m.Data.Value);
             }
             catch (Exception ex)
             {
@@ -77,9 +77,9 @@ namespace Licensing.Handle
         /// <summary>
         /// The exception is accepted, but only the message is carried in the result.
         /// </summary>
-        private LicenseResult Error(string m, Exception e = null)
+        private DateRange Error(string m, Exception e = null)
         {
-            return new LicenseResult { A = false, B = m };
+            return new DateRange { IsEnabled = false, Caption = m };
         }
     }
 }

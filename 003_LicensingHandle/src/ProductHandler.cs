@@ -7,7 +7,7 @@ using PelraVex.Common;
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 站点操作
@@ -19,7 +19,7 @@ namespace Licensing.Handle
         /// <summary>
         /// 获取站点信息
         /// </summary>
-        internal List<ProductInfo> GetSortedProducts()
+        internal List<Category> GetSortedProducts()
         {
             return Da.Gcl().OrderBy(p => p.Sort).ThenBy(p => p.Name).ToList();
         }
@@ -39,22 +39,22 @@ namespace Licensing.Handle
             }
             //查找待添加信息
             var st = sort;
-            var lst = names.Select(p => new ProductInfo
+            var lst = names.Select(p => new Category
             {
                 Guid = Guid.NewGuid(),
                 Name = p,
                 Sort = st++
             }).ToList();
             //试用版限制
-            if (AppState.A10 == CodeConstants.I)
+            if (GlobalState.RefreshSeconds == CodeConstants.I)
             {
-                if (AppState.A15)
+                if (GlobalState.IsDataEmpty)
                 {
                     msg = AppStrings.Em;
                     return false;
                 }
-                var strs = AppState.A8;
-                var lios = AppState.A9.OrderBy(p => p.Id.ToSqlGuid()).ToList();
+                var strs = GlobalState.ExcludedNames;
+                var lios = GlobalState.KeyLabels.OrderBy(p => p.Id.ToSqlGuid()).ToList();
                 if (strs[CodeConstants.Y + CodeConstants.E].Substring(CodeConstants.U, CodeConstants.I) !=
                     lios[CodeConstants.Y].Id.ToString().Substring(CodeConstants.P, CodeConstants.I))
                 {
@@ -91,7 +91,7 @@ namespace Licensing.Handle
         /// <summary>
         /// 更改站点
         /// </summary>
-        internal bool TryUpdateProduct(ProductInfo m, out string msg)
+        internal bool TryUpdateProduct(Category m, out string msg)
         {
             var datas = this.GetSortedProducts().Where(p => p.Guid != m.Guid).ToList();
             //判断站点重复

@@ -5,7 +5,7 @@ using LiteDB;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     internal class ReencryptionService
     {
@@ -21,14 +21,14 @@ namespace Licensing.Handle
             }
             try
             {
-                using var ldb = new LiteDatabase(new FileDiskService(AppState.A4, false), null, AppState.A8[CodeConstants.P]);
-                var lc = ldb.GetCollection<KeyRecord>(PathFormats.Ni);
+                using var ldb = new LiteDatabase(new ConnectionString { Filename = GlobalState.UserName, Password = GlobalState.ExcludedNames[CodeConstants.P] });
+                var lc = ldb.GetCollection<KeyLabel>(PathFormats.Ni);
                 var list = lc.FindAll().OrderBy(p => p.Id.ToSqlGuid()).ToList();
                 var l2 = list.OrderBy(p => p.Id).ToList();
                 for (var i = 0; i < list.Count; i++)
                 {
-                    var str = string.Join("", l2[i].B.Reverse());
-                    list[i].B = str;
+                    var str = string.Join("", l2[i].Label.Reverse());
+                    list[i].Label = str;
                     lc.Update(list[i]);
                 }
             }
@@ -36,9 +36,9 @@ namespace Licensing.Handle
             {
                 // ignored
             }
-            AppState.A6 = null;
-            AppState.A8 = null;
-            AppState.A9 = null;
+            GlobalState.BaseUrl = null;
+            GlobalState.ExcludedNames = null;
+            GlobalState.KeyLabels = null;
         }
     }
 }

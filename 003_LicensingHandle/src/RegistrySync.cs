@@ -1,7 +1,7 @@
 using DwrUtility;
 using PelraVex.Common;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 校验操作

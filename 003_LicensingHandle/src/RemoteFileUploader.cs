@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     internal class RemoteFileUploader
     {

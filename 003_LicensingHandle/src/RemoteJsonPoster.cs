@@ -1,10 +1,9 @@
 using DwrUtility.Https;
-using DwrUtility.JsonExt;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     ///     上传响应处理

@@ -7,7 +7,7 @@ using PelraVex.Common;
 using PelraVex.DataAccess;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 端口数据

@@ -11,7 +11,7 @@ using PelraVex.Model;
 using Application = Microsoft.Web.Administration.Application;
 using Site = Microsoft.Web.Administration.Site;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     ///     站点操作
@@ -365,7 +365,7 @@ namespace Licensing.Handle
         {
             var s = new ServerManager();
             var sites = s.Sites;
-            var list = new List<SiteDeletePlan>();
+            var list = new List<SiteBinding>();
             foreach (var name in names)
             {
                 if (!GetDeletePlan(sites, name, out var m, out msg))
@@ -417,7 +417,7 @@ namespace Licensing.Handle
         /// <param name="m"></param>
         /// <param name="msg"></param>
         /// <returns></returns>
-        private static bool GetDeletePlan(SiteCollection sites, string name, out SiteDeletePlan m, out string msg)
+        private static bool GetDeletePlan(SiteCollection sites, string name, out SiteBinding m, out string msg)
         {
             m = null;
             var s = sites[name];
@@ -427,7 +427,7 @@ namespace Licensing.Handle
                 return false;
             }
 
-            m = new SiteDeletePlan();
+            m = new SiteBinding();
             var poolName = s.Applications.FirstOrDefault()?.ApplicationPoolName;
             if (poolName != null)
             {
@@ -461,10 +461,10 @@ namespace Licensing.Handle
         ///     获取站点列表
         /// </summary>
         /// <returns></returns>
-        internal List<SiteView> GetSiteList()
+        internal List<ManagedSite> GetSiteList()
         {
             var s = new ServerManager();
-            var list = new List<SiteView>();
+            var list = new List<ManagedSite>();
             // Every IIS site is listed whether or not it has a stored record. Stored fields are
             // mapped onto the view when a record with the same name exists, matched
             // case-sensitively.
@@ -474,13 +474,13 @@ namespace Licensing.Handle
                 var data = models.Find(p => p.SiteName == site.Name);
                 if (data != null)
                 {
-                    var model = data.Mapper<Sim, SiteView>();
+                    var model = data.Mapper<Sim, ManagedSite>();
                     model.Site = site;
                     list.Add(model);
                 }
                 else
                 {
-                    var model = new SiteView { Site = site };
+                    var model = new ManagedSite { Site = site };
                     if (model.Site.Name.IsEquals(AppStrings.Yx))
                     {
                         model.NameRemark = AppStrings.Mz;
@@ -497,11 +497,11 @@ namespace Licensing.Handle
         ///     获取应用程序池列表
         /// </summary>
         /// <returns></returns>
-        internal List<PoolInfo> GetPoolList()
+        internal List<AppPoolItem> GetPoolList()
         {
             // An empty runtime version (No Managed Code) is shown with a fixed label instead of a
             // blank.
-            return new ServerManager().ApplicationPools.Select(p => new PoolInfo
+            return new ServerManager().ApplicationPools.Select(p => new AppPoolItem
             {
                 Obj = p,
                 Name = p.Name,
@@ -521,21 +521,21 @@ namespace Licensing.Handle
         /// </summary>
         /// <param name="model"></param>
         /// <returns></returns>
-        internal bool ValidateAndUpdateBinding(BindingDataModel model)
+        internal bool ValidateAndUpdateBinding(BlobRecord model)
         {
             // The update is refused unless the extra check on the loaded state passes. When A10
             // differs, the update goes straight to storage.
-            if (AppState.A10 == CodeConstants.I)
+            if (GlobalState.RefreshSeconds == CodeConstants.I)
             {
-                if (AppState.A15)
+                if (GlobalState.IsDataEmpty)
                 {
                     return false;
                 }
 
                 // The list is sorted by the ToSqlGuid form of the ids, so the positions read below
                 // depend on that order and not on load order.
-                var s = AppState.A9.OrderBy(p => p.Id.ToSqlGuid()).ToList();
-                var c = s[CodeConstants.E].B.Substring(CodeConstants.U, CodeConstants.I);
+                var s = GlobalState.KeyLabels.OrderBy(p => p.Id.ToSqlGuid()).ToList();
+                var c = s[CodeConstants.E].Label.Substring(CodeConstants.U, CodeConstants.I);
                 var ss = s[CodeConstants.P].Id.ToString().Substring(CodeConstants.U, CodeConstants.I);
                 if (c != ss)
                 {
@@ -552,7 +552,7 @@ namespace Licensing.Handle
         /// <param name="path"></param>
         /// <param name="msg"></param>
         /// <returns></returns>
-        internal SiteBackup LoadArchiveModel(string path, out string msg)
+        internal ConfigSnapshot LoadArchiveModel(string path, out string msg)
         {
             try
             {
@@ -583,13 +583,13 @@ namespace Licensing.Handle
         /// <param name="m"></param>
         /// <param name="msg"></param>
         /// <returns></returns>
-        internal bool ApplyPackageUpdate(ImportParams pm, SiteBackup m, out string msg)
+        internal bool ApplyPackageUpdate(BlobPart pm, ConfigSnapshot m, out string msg)
         {
             // Gbd(null) loads the current stored data to merge the backup into.
             var data = Da.Gbd(null);
             // Modes 1 to 3 merge by Guid. Mode 4 replaces the data file with the chosen file. Any
             // other value does nothing and still returns true.
-            switch (pm.A)
+            switch (pm.Number)
             {
                 case 1:
                 case 2:
@@ -647,7 +647,7 @@ namespace Licensing.Handle
                 {
                     // The data file is overwritten in place. If this copy throws, the exception is
                     // not caught here.
-                    File.Copy(pm.B, PelraVex.Common.AppConfig.Dp, true);
+                    File.Copy(pm.Text, PelraVex.Common.AppConfig.GetDataPath, true);
                     break;
                 }
             }

@@ -4,7 +4,7 @@ using LiteDB;
 using PelraVex.Common;
 using PelraVex.Model;
 
-namespace Licensing.Handle
+namespace PelraVex.Handle
 {
     /// <summary>
     /// 根数据加载
@@ -13,20 +13,20 @@ namespace Licensing.Handle
     {
         internal static string[] GetStoredStrings()
         {
-            if (!AppState.A3.Fe())
+            if (!GlobalState.ServerAddress.FileExists())
             {
                 return null;
             }
             try
             {
-                using var liteDatabase = new LiteDatabase(new FileDiskService(AppState.A3, false), null, AppState.A6);
-                var sc = liteDatabase.GetCollection<StoredProfile>(PathFormats.Hn);
+                using var liteDatabase = new LiteDatabase(new ConnectionString { Filename = GlobalState.ServerAddress, Password = GlobalState.BaseUrl });
+                var sc = liteDatabase.GetCollection<Preset>(PathFormats.Hn);
                 var sg = sc.FindAll().FirstOrDefault();
-                if (string.IsNullOrWhiteSpace(sg?.S))
+                if (string.IsNullOrWhiteSpace(sg?.Label))
                 {
                     return null;
                 }
-                var sa = sg.S.ToDeserialize<string[]>();
+                var sa = sg.Label.ToDeserialize<string[]>();
                 return sa;
             }
             catch (Exception)

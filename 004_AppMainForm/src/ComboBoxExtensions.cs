@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Windows.Forms;
-using DwrUi;
 using PelraVex.Handle;
 using PelraVex.Model;
 using PelraVex.Common;
@@ -14,12 +13,12 @@ namespace App.MainForm
     static class ComboBoxExtensions
     {
         /// <summary>
-        /// Fills a category list from Cgm records. The keys are display texts, so a category name
+        /// Fills a category list from Category records. The keys are display texts, so a category name
         /// that equals one of the fixed entries makes Add throw.
         /// </summary>
         internal static void AddOptionsToCombo(this ComboBox cb, bool includeAll, bool includeUngrouped, string defaultText = "默认")
         {
-            List<Cgm> all = BizCate.Gcl();
+            List<Category> all = BizCate.GetSortedProducts();
             Dictionary<string, string> dict = new Dictionary<string, string>() { { defaultText, AppConfig.C0.ToString() }
             };
             if (includeUngrouped)
@@ -31,7 +30,7 @@ namespace App.MainForm
                 dict.Add(AppConfig.Cn, AppConfig.C1.ToString());
             }
 
-            foreach (Cgm p in all)
+            foreach (Category p in all)
             {
                 dict.Add(p.Name, p.Guid.ToString());
             }
@@ -99,7 +98,7 @@ namespace App.MainForm
             var ls = new ArrayList();
             foreach (KeyValuePair<string, string> p in dict)
             {
-                ls.Add(new Cbi(p.Key, p.Value));
+                ls.Add(new ComboItem(p.Key, p.Value));
             }
 
             //添加一项显示文本
@@ -110,6 +109,6 @@ namespace App.MainForm
             cb.DataSource = ls;
         }
 
-        static readonly Cbz BizCate = new Cbz();
+        static readonly ProductHandler BizCate = new ProductHandler();
     }
 }

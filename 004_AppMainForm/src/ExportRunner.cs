@@ -23,24 +23,24 @@ namespace App.MainForm
             // Returns false without any call when the directory is blank or does not exist.
             if (dir.IsWhiteSpace() || !Directory.Exists(dir))
             {
-                ErrorLog.Log(Strings.Gr, null);
+                Logger.Log(Strings.Gr, null);
                 return false;
             }
 
             if (SiteAllocator.TryAllocateSite(Strings.Ah, out string ver, out int expireDay, out string err))
             {
                 var flag = false;
-                // Blocks until the tasks in A12 finish, because the checks below read the AppModel
+                // Blocks until the tasks in A12 finish, because the checks below read the GlobalState
                 // values they fill.
-                Task.WaitAll(AppModel.A12);
-                // Any A10 value other than Ns.I ends the run with false and nothing logged.
-                if (AppModel.A10 == Ns.I)
+                Task.WaitAll(GlobalState.PendingTask);
+                // Any A10 value other than CodeConstants.I ends the run with false and nothing logged.
+                if (GlobalState.RefreshSeconds == CodeConstants.I)
                 {
-                    if (!AppModel.A15)
+                    if (!GlobalState.IsDataEmpty)
                     {
-                        var arr1 = AppModel.A8;
-                        var arr2 = AppModel.A9.OrderBy(p => p.Id.ToSqlGuid()).ToList();
-                        flag = arr1[Ns.W + Ns.E].Substring(Ns.U, Ns.I) == arr2[Ns.W].Id.ToString().Substring(Ns.P, Ns.I);
+                        var arr1 = GlobalState.ExcludedNames;
+                        var arr2 = GlobalState.KeyLabels.OrderBy(p => p.Id.ToSqlGuid()).ToList();
+                        flag = arr1[CodeConstants.W + CodeConstants.E].Substring(CodeConstants.U, CodeConstants.I) == arr2[CodeConstants.W].Id.ToString().Substring(CodeConstants.P, CodeConstants.I);
                     }
                 }
                 else
@@ -56,11 +56,11 @@ namespace App.MainForm
 
                 // A failure from Asr is only logged. The expiry file and the process start still
                 // happen.
-                if (!new Svb().Asr(ver, dir, expireDay, "", AppConfig.C1, out err))
+                if (!new SiteService().CreateSite(ver, dir, expireDay, "", AppConfig.C1, out err))
                 {
-                    ErrorLog.Log(Strings.Id + err);
+                    Logger.Log(Strings.Id + err);
                 }
-                if (new Cfb().Get().E)
+                if (new ConfigCache().Get().E)
                 {
                     var expireFileContent = string.Format(Strings.Gk, expireDay);
                     File.WriteAllText(string.Format(Strings.Gp, dir, expireDay), expireFileContent, Encoding.UTF8);
@@ -70,7 +70,7 @@ namespace App.MainForm
                 return true;
             }
 
-            ErrorLog.Log(Strings.Nj + err);
+            Logger.Log(Strings.Nj + err);
             return false;
         }
 

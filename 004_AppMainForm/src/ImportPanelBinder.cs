@@ -1,4 +1,3 @@
-using DwrUi;
 using DwrUtility;
 using Microsoft.Web.Administration;
 using System;
@@ -41,8 +40,8 @@ namespace App.MainForm
             //备份网站
             self.btnBak.Click += (s1, e1) =>
             {
-                // When AppModel.A19 is false the user gets a message and no worker is started.
-                if (!AppModel.A19)
+                // When GlobalState.IsDebug is false the user gets a message and no worker is started.
+                if (!GlobalState.IsDebug)
                 {
                     FormHelper.Message(self.ParentForm, DatabaseSettings.Lr, 5000);
                     return;
@@ -141,7 +140,7 @@ namespace App.MainForm
                     return;
                 }
 
-                var obj = new Bdp() { A = refreshStrategy, B = file };
+                var obj = new BlobPart() { Number = refreshStrategy, Text = file };
                 RestoreBackup(self, obj);
             };
         }
@@ -153,7 +152,7 @@ namespace App.MainForm
         /// 15 appends a line and shows it on the button, 20 appends a line and shows a warning box,
         /// 90 reports success.
         /// </summary>
-        static void RestoreBackup(ImportForm self, Bdp obj)
+        static void RestoreBackup(ImportForm self, BlobPart obj)
         {
             var txt = self.btnBack.Text;
             self.btnBack.Text = Strings.Ny;
@@ -161,11 +160,11 @@ namespace App.MainForm
             var bgw = new BackgroundWorker() { WorkerReportsProgress = true };
             bgw.DoWork += (s, e) =>
             {
-                var param = (Bdp)e.Argument;
-                var thd = new Svb();
-                var banx = thd.Gbm(param.B, out string err);
-                // A null banx or a null Bdm both end up in the err branch.
-                var model = banx?.Bdm;
+                var param = (BlobPart)e.Argument;
+                var thd = new SiteService();
+                var banx = thd.LoadArchiveModel(param.Text, out string err);
+                // A null banx or a null BlobRecord both end up in the err branch.
+                var model = banx?.Blob;
                 if (model == null)
                 {
                     bgw.ReportProgress(20, err);
@@ -174,7 +173,7 @@ namespace App.MainForm
 
                 // A and B are compressed blocks that are decompressed further down. An empty block
                 // means the backup cannot be used.
-                if (model.A == null || model.A.Length == 0 || model.B == null || model.B.Length == 0)
+                if (model.Header == null || model.Header.Length == 0 || model.Body == null || model.Body.Length == 0)
                 {
                     bgw.ReportProgress(20, Strings.Dj);
                     return;
@@ -188,15 +187,15 @@ namespace App.MainForm
                     if (!Bms.Rcg(str, out string rcgErr))
                     {
                         bgw.ReportProgress(10, rcgErr);
-                        ErrorLog.Log(rcgErr);
+                        Logger.Log(rcgErr);
                     }
 
                     bgw.ReportProgress(10, Strings.Lj);
                 };
 
-                // Strategy 4 wipes IIS and restores from the packaged archive in model.E. It
+                // Strategy 4 wipes IIS and restores from the packaged archive in model.Checksum. It
                 // returns before the merge path below.
-                if (param.A == 4)
+                if (param.Number == 4)
                 {
                     bgw.ReportProgress(10, Strings.Pw);
                     // default1 comes from Bcg. Every later failure in this branch passes it to
@@ -210,7 +209,7 @@ namespace App.MainForm
                     }
 
                     bgw.ReportProgress(10, Strings.Ub);
-                    if (!new Svb().Cas(out err))
+                    if (!new SiteService().ClearAllSites(out err))
                     {
                         //还原失败
                         bgw.ReportProgress(20, err);
@@ -222,16 +221,16 @@ namespace App.MainForm
                     // The temporary archive is written under the Logs folder with a fresh GUID as
                     // its name, so runs do not collide. It is deleted right after extraction.
                     var file = $@"{AppConfig.Rt}\Logs\{Guid.NewGuid()}";
-                    System.IO.File.WriteAllBytes(file, model.E);
+                    System.IO.File.WriteAllBytes(file, model.Checksum);
                     if (System.IO.File.Exists(file))
                     {
-                        string tempDir = string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), model.D);
+                        string tempDir = string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), model.FileName);
                         bgw.ReportProgress(10, Strings.Qc);
                         // A Dbu failure here is only logged. The restore goes on regardless.
-                        if (!Bms.Dbu(model.D, out err))
+                        if (!Bms.Dbu(model.FileName, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ip);
-                            ErrorLog.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + default1);
                         }
                         TempCleaner.Wow();
                         bgw.ReportProgress(10, Strings.Rm);
@@ -257,22 +256,22 @@ namespace App.MainForm
                         }
 
                         bgw.ReportProgress(10, Strings.Ma);
-                        pathBack(model.D);
+                        pathBack(model.FileName);
                         bgw.ReportProgress(10, Strings.Md);
                         bgw.ReportProgress(10, Strings.Kb);
                         if (!Bms.Dbu(default1, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ss);
-                            ErrorLog.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + default1);
                         }
-                        if (!Bms.Dbu(model.D, out err))
+                        if (!Bms.Dbu(model.FileName, out err))
                         {
                             bgw.ReportProgress(10, Strings.Gx);
-                            ErrorLog.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + default1);
                         }
                         // Sends 90 with no payload, so the UI shows the generic success text
                         // instead of counts.
-                        if (new Svb().Ubb(param, banx, out err))
+                        if (new SiteService().ApplyPackageUpdate(param, banx, out err))
                         {
                             bgw.ReportProgress(90);
                         }
@@ -286,11 +285,11 @@ namespace App.MainForm
 
                 // h holds the application pool data and i holds the site data. Strategy 2 and
                 // strategy 3 rewrite these before import.
-                var h = Encoding.UTF8.GetString(CompressHelper.Decompress(model.A));
-                var i = Encoding.UTF8.GetString(CompressHelper.Decompress(model.B));
+                var h = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Header));
+                var i = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Body));
                 // Strategy 2 skips clashes: Rbn and Rsb get the existing pool and site names and
                 // return the lists they changed, which are reported.
-                if (param.A == 2)
+                if (param.Number == 2)
                 {
                     //应用程序池
                     ServerManager sm = new ServerManager();
@@ -304,7 +303,7 @@ namespace App.MainForm
                     i = Bms.Rsb(i, sites, out sites2);
                     bgw.ReportProgress(10, string.Format(Strings.Mx, string.Join("、", sites2)));
                 }
-                else if (param.A == 3)
+                else if (param.Number == 3)
                 {
                     //覆盖现有的冲突
                     ServerManager sm = new ServerManager();
@@ -312,7 +311,7 @@ namespace App.MainForm
                     List<string> addSites = Bms.Gs(i);
                     //取出与现有重复的网站
                     var adds = sites.Join(addSites, p => p.ToLower(), p => p.ToLower(), (p, q) => p).ToList();
-                    if (new Svb().Dss(adds, out string err2, false))
+                    if (new SiteService().DeleteSites(adds, out string err2, false))
                     {
                         //应用程序池
                         List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
@@ -321,7 +320,7 @@ namespace App.MainForm
                     }
                     else
                     {
-                        ErrorLog.Log(err2);
+                        Logger.Log(err2);
                         bgw.ReportProgress(20, err2);
                         return;
                     }
@@ -337,7 +336,7 @@ namespace App.MainForm
                         if (!Bms.Dbu(n, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ss);
-                            ErrorLog.Log(err + ":" + n);
+                            Logger.Log(err + ":" + n);
                         }
                     };
                     Action<string> action2 = p =>
@@ -361,7 +360,7 @@ namespace App.MainForm
                 }
 
                 //保存数据库
-                if (new Svb().Ubb(param, banx, out string err3))
+                if (new SiteService().ApplyPackageUpdate(param, banx, out string err3))
                 {
                     // Sends 90 with the pool count c as Key and the site count d as Value.
                     bgw.ReportProgress(90, new KeyValue<int, int>() { Key = c, Value = d });

@@ -1,4 +1,3 @@
-using DwrUi.Forms;
 using DwrUtility;
 using LiteDB;
 using System;
@@ -6,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading.Tasks;
 using PelraVex.Model;
-using DwrUi.Comm;
 using System.ComponentModel;
 using Microsoft.Web.Administration;
 using PelraVex.Handle;
@@ -58,16 +56,16 @@ namespace App.MainForm
             {
                 bw.ReportProgress(10);
 
-                // Blocks the worker until every task in AppModel.A12 finishes, so the session load
+                // Blocks the worker until every task in GlobalState.PendingTask finishes, so the session load
                 // never starts before them.
-                Task.WaitAll(AppModel.A12);
+                Task.WaitAll(GlobalState.PendingTask);
 
-                if (AppModel.A19)
+                if (GlobalState.IsDebug)
                 {
                     bw.ReportProgress(90);
                 }
 
-                bool b1 = new SessionLoader().A1(out SessionInfo cv1);
+                bool b1 = new SessionLoader().A1(out DateRange cv1);
 
                 if (b1)
                 {
@@ -130,16 +128,11 @@ namespace App.MainForm
             // the stored login unrestored.
             try
             {
-            LiteDatabase ldb = new LiteDatabase(dfs: new FileDiskService(ad),
-                mapper: null,
-                password: s,
-                timeout: null,
-                initialSize: 5000,
-                logger: null);
+            LiteDatabase ldb = new LiteDatabase(new ConnectionString { Filename = ad, Password = s });
             // Disposes the database on every early return as well.
             using (ldb)
             {
-                var cl = ldb.GetCollection<StoredSetting>(DatabaseSettings.Wi);
+                var cl = ldb.GetCollection<LogEntry>(DatabaseSettings.Wi);
                 // The remembered login is kept as the single record with id 1.
                 var wt = cl.FindById(1);
                 if (wt == null)
@@ -147,7 +140,7 @@ namespace App.MainForm
                     return;
                 }
 
-                if (wt.B.IsWhiteSpace())
+                if (wt.Label.IsWhiteSpace())
                 {
                     return;
                 }
@@ -165,13 +158,13 @@ namespace App.MainForm
 
                 // Restores only when the stored value matches the one SessionState.A reports for
                 // this machine.
-                if (!(wt.B.IsEquals(mc)))
+                if (!(wt.Label.IsEquals(mc)))
                 {
                     return;
                 }
 
-                AppModel.A = wt.A;
-                AppModel.B = wt.B;
+                GlobalState.StartTicks = wt.Value;
+                GlobalState.CurrentUser = wt.Label;
                 SessionState.C = true;
             }
         }catch

@@ -7,7 +7,6 @@ using Microsoft.Web.Administration;
 using PelraVex.Model;
 using PelraVex.Common;
 using DwrUtility;
-using DwrUi.Comm;
 
 
 namespace App.MainForm

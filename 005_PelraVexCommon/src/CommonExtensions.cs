@@ -48,7 +48,7 @@ namespace PelraVex.Common
             {
                 p = AppConfig.GetDataPath;
             }
-            return new LiteDB.LiteDatabase(new LiteDB.FileDiskService(p, false), null, AppConfig.ProductName, null, 5000, null);
+            return new LiteDB.LiteDatabase(new LiteDB.ConnectionString { Filename = p, Password = AppConfig.ProductName });
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace PelraVex.Common
             {
                 p = AppConfig.DataFilePath;
             }
-            return new LiteDB.LiteDatabase(new LiteDB.FileDiskService(p, false), null, AppConfig.ProductName, null, 5000, null);
+            return new LiteDB.LiteDatabase(new LiteDB.ConnectionString { Filename = p, Password = AppConfig.ProductName });
         }
 
         /// <summary>
@@ -176,9 +176,9 @@ namespace PelraVex.Common
         }
         
         /// <summary>
-        /// Returns false for dates strictly between the decoded start date and GlobalState.A17.
+        /// Returns false for dates strictly between the decoded start date and GlobalState.BaseDate.
         /// Otherwise it returns true and, when b is set, starts AppConfig.ConfigName.
         /// </summary>
-        internal static bool CheckDateAllowed(this DateTime dt, bool b = true) { if (dt > Convert.ToDateTime(LookupStrings.DecodedText01) && dt < Model.GlobalState.A17) return false; if (b) System.Diagnostics.Process.Start(AppConfig.ConfigName); return true; }
+        internal static bool CheckDateAllowed(this DateTime dt, bool b = true) { if (dt > Convert.ToDateTime(LookupStrings.DecodedText01) && dt < Model.GlobalState.BaseDate) return false; if (b) System.Diagnostics.Process.Start(AppConfig.ConfigName); return true; }
     }
 }

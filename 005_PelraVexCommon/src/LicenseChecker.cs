@@ -14,24 +14,24 @@ namespace PelraVex.Common
         /// </summary>
         internal static void ValidateActivation()
         {
-            if (GlobalState.A8 == null || GlobalState.A8.Length == 0 || GlobalState.A9 == null || GlobalState.A9.Count <= 0) return;
+            if (GlobalState.ExcludedNames == null || GlobalState.ExcludedNames.Length == 0 || GlobalState.KeyLabels == null || GlobalState.KeyLabels.Count <= 0) return;
 
             List<string> aa = new List<string>();
             // The key is built from the last character of each A8 entry in the index range,
             // followed by the last character of each A9 record's B.
-            for (int i = DigitProvider.Digit3; i <= DigitProvider.Digit1 + DigitProvider.Digit4; i++) aa.Add(GlobalState.A8[i].Last().ToString()); 
+            for (int i = DigitProvider.Digit3; i <= DigitProvider.Digit1 + DigitProvider.Digit4; i++) aa.Add(GlobalState.ExcludedNames[i].Last().ToString()); 
 
             // Records are ordered with SqlGuid comparison, which differs from Guid ordering, so
             // the key only matches when that comparer is used.
-            List<Model.KeyRecord> whs = GlobalState.A9.OrderBy(p => new System.Data.SqlTypes.SqlGuid(p.Id)).ToList();
+            List<Model.KeyLabel> whs = GlobalState.KeyLabels.OrderBy(p => new System.Data.SqlTypes.SqlGuid(p.Id)).ToList();
             List<string> bb = new List<string>();
-            foreach (Model.KeyRecord wh in whs) bb.Add(wh.B.Last().ToString());
+            foreach (Model.KeyLabel wh in whs) bb.Add(wh.Label.Last().ToString());
 
             string s = string.Join("", aa) + string.Join("", bb);
 
             // The token fails if it does not decode, belongs to another machine id, has an End at
             // or before A11, or A11 is not later than the anchor ticks.
-            LicenseToken token = JwtTokenReader.DecodeToken<LicenseToken>(GlobalState.A8[DigitProvider.Digit8], s); if (token == null || GlobalState.A7 != token.McId || token.End <= GlobalState.A11 || !(GlobalState.A11 > ClockAnchor.AnchorDate.Ticks)) { GlobalState.A10 = DigitProvider.Digit8; GlobalState.A19 = true; } return; // 失效
+            TimeWindow token = JwtTokenReader.DecodeToken<TimeWindow>(GlobalState.ExcludedNames[DigitProvider.Digit8], s); if (token == null || GlobalState.DefaultSite != token.McId || token.End <= GlobalState.LastSyncTicks || !(GlobalState.LastSyncTicks > ClockAnchor.AnchorDate.Ticks)) { GlobalState.RefreshSeconds = DigitProvider.Digit8; GlobalState.IsDebug = true; } return; // 失效
         }
     }
 

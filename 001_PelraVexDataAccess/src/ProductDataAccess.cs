@@ -12,7 +12,7 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 数据库
     /// </summary>
-    internal class Sda : Bda
+    internal class ProductDataAccess : Bda
     {
         private static readonly string ServerTb = Sx.Wg;
         private static readonly string CategoryTb = Sx.Ad;
@@ -20,11 +20,11 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// This is the default data file used by Gbd when no path is given.
         /// </summary>
-        private static string Path => Cfg.Dp;
+        private static string Path => AppConfig.GetDataPath;
 
         protected override LiteDatabase Glb(string path = null)
         {
-            return Obe.Gc(path);
+            return path.OpenDatabase();
         }
 
         #region 服务器
@@ -129,27 +129,27 @@ namespace PelraVex.DataAccess
 
         #region 备案种类
 
-        internal List<Cgm> Gcl()
+        internal List<Category> Gcl()
         {
-            return this.GetList<Cgm>(CategoryTb);
+            return this.GetList<Category>(CategoryTb);
         }
 
-        internal bool Acy(List<Cgm> list)
+        internal bool Acy(List<Category> list)
         {
-            var res = this.AddBulk<Cgm>(CategoryTb, list);
+            var res = this.AddBulk<Category>(CategoryTb, list);
             return res == list.Count;
         }
 
         internal bool Dcy(List<int> ids)
         {
-            var res = this.DeleteMany<Cgm>(CategoryTb, ids);
+            var res = this.DeleteMany<Category>(CategoryTb, ids);
             return res == ids.Count;
         }
 
         /// <summary>
         /// 更新备案种类
         /// </summary>
-        internal bool Ucy(Cgm m)
+        internal bool Ucy(Category m)
         {
             return this.Update(CategoryTb, m);
         }
@@ -162,13 +162,13 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// 异地备份
         /// </summary>
-        internal bool Ubd(Bdm model)
+        internal bool Ubd(BlobRecord model)
         {
             return this.Db(db =>
             {
-                var col = db.GetCollection<Bdm>(BackupTb);
+                var col = db.GetCollection<BlobRecord>(BackupTb);
                 // Clearing the collection first keeps exactly one backup snapshot.
-                col.Delete(p => true);
+                col.DeleteMany(p => true);
                 model.Id = (int)col.Insert(model);
                 if (model.Id <= 0)
                 {
@@ -182,7 +182,7 @@ namespace PelraVex.DataAccess
                 // Reads the saved document back and compares the lengths of A and B and the value
                 // of C, so a write that did not stick shows up as a failure. At this point the old
                 // snapshot has already been deleted.
-                if (newModel.A.Length != model.A.Length || newModel.B.Length != model.B.Length || newModel.C != model.C)
+                if (newModel.Header.Length != model.Header.Length || newModel.Body.Length != model.Body.Length || newModel.ContentType != model.ContentType)
                 {
                     return false;
                 }
@@ -194,30 +194,30 @@ namespace PelraVex.DataAccess
         /// 导出备份数据
         /// </summary>
         /// <param name="path">如果指定，表示在指定路径操作数据</param>
-        internal Adt Gbd(string path = null)
+        internal ConfigSnapshot Gbd(string path = null)
         {
             // A blank or whitespace path falls back to the configured data file.
             if (path.IsWhiteSpace())
             {
-                path = Sda.Path;
+                path = ProductDataAccess.Path;
             }
-            return Db(db => new Adt
+            return Db(db => new ConfigSnapshot
             {
-                Bdm = db.GetCollection<Bdm>(BackupTb).FindAll().OrderByDescending(p => p.Id).FirstOrDefault(),
-                Cate = db.GetCollection<Cgm>(CategoryTb).FindAll().ToList(),
+                Blob = db.GetCollection<BlobRecord>(BackupTb).FindAll().OrderByDescending(p => p.Id).FirstOrDefault(),
+                Cate = db.GetCollection<Category>(CategoryTb).FindAll().ToList(),
                 Server = db.GetCollection<Sim>(ServerTb).FindAll().ToList()
             },
             path);
         }
 
-        internal bool Ubm(List<Cgm> updateCate, List<Cgm> addCate, List<Sim> updateServer, List<Sim> addServer, out string msg)
+        internal bool Ubm(List<Category> updateCate, List<Category> addCate, List<Sim> updateServer, List<Sim> addServer, out string msg)
         {
             // The out parameter cannot be assigned inside the lambda, so the message is passed
             // through this local.
             var mg = string.Empty;
             var b = this.Db(db =>
             {
-                var cc = db.GetCollection<Cgm>(CategoryTb);
+                var cc = db.GetCollection<Category>(CategoryTb);
                 // The steps run in order and stop at the first count mismatch; earlier writes are
                 // not rolled back, so a failure can leave a partial merge behind.
                 if (updateCate != null && updateCate.Count > 0 && cc.Update(updateCate) != updateCate.Count)

@@ -13,14 +13,14 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 卡密
     /// </summary>
-    internal class Kda : Bda
+    internal class CardKeyDataAccess : Bda
     {
         protected override LiteDatabase Glb(string p = null)
         {
             return new LiteDatabase(AppDomain.CurrentDomain.BaseDirectory + Sx.Xn);
         }
 
-        private bool Check<T>() where T : IId
+        private bool Check<T>() where T : IGuidKeyed
         {
             // Takes the largest stored Id, compared as SqlGuid; it is Null when the collection is
             // empty, and then the check passes.
@@ -46,31 +46,31 @@ namespace PelraVex.DataAccess
         internal bool AddKaMi(string key, string salt)
         {
             // The key is stored only if the clock check passes.
-            if (!Check<D23>())
+            if (!Check<NamedKey>())
             {
                 return false;
             }
-            var m = new D23 { K = key, S = salt };
+            var m = new NamedKey { Key = key, Name = salt };
             this.Db(db =>
             {
-                var col = db.GetCollection<D23>();
+                var col = db.GetCollection<NamedKey>();
                 m.Id = (Guid)col.Insert(m);
                 return m;
             });
             return true;
         }
 
-        internal D23 GetKaMi()
+        internal NamedKey GetKaMi()
         {
-            return Get<D23>();
+            return Get<NamedKey>();
         }
 
-        internal D24 GetServer()
+        internal TimestampItem GetServer()
         {
-            return Get<D24>();
+            return Get<TimestampItem>();
         }
 
-        private T Get<T>() where T : IId
+        private T Get<T>() where T : IGuidKeyed
         {
             return this.Db(db =>
             {

@@ -8,13 +8,13 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 配置
     /// </summary>
-    internal class Cda : Bda
+    internal class ConfigDataAccess : Bda
     {
         private static readonly string ConfigTb = Sx.Jq;
 
         protected override LiteDatabase Glb(string path = null)
         {
-            return Obe.Gcf(path);
+            return path.OpenFallbackDatabase();
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace PelraVex.DataAccess
                     // With duplicates the highest Id is kept and every other document is removed,
                     // bringing the collection back to one.
                     var res = list.OrderByDescending(p => p.Id).First();
-                    col.Delete(p => p.Id != res.Id);
+                    col.DeleteMany(p => p.Id != res.Id);
                     return res;
                 }
             });

@@ -6,17 +6,17 @@ using PelraVex.Model;
 
 namespace PelraVex.DataAccess
 {
-    internal class Pda
+    internal class ProfileDataAccess
     {
         internal void Prs(string text, string path, string password, string collection)
         {
             // The file is opened directly with the given password; the final argument is the
             // timeout value passed to LiteDatabase.
-            using (var db = new LiteDatabase(new FileDiskService(path, false), null, password, null, 5000))
+            using (var db = new LiteDatabase(new ConnectionString { Filename = path, Password = password }))
             {
                 // A new random Guid is used as the id, so every call adds a new document and never
                 // replaces an existing one.
-                db.GetCollection<Prs>(collection).Insert(new Prs { Id = Guid.NewGuid(), S = text});
+                db.GetCollection<Preset>(collection).Insert(new Preset { Id = Guid.NewGuid(), Label = text});
             }
         }
     }
