@@ -31,7 +31,7 @@ namespace PelraVex.Handle
         {
             var datas = this.GetSortedProducts();
             //判断站点重复
-            var nms = datas.Join(names, p => p.Name.ToLower(), p => p, (p, q) => q).ToList();
+            var nms = datas.Join(names, p => p.Name.ToLower(), p => p.ToLower(), (p, q) => q).ToList();
             if (nms.Count > 0)
             {
                 msg = string.Format(AppStrings.Sk, string.Join("/", nms));

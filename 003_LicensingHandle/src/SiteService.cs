@@ -646,7 +646,9 @@ namespace PelraVex.Handle
                 case 4: // 还原
                 {
                     // The data file is overwritten in place. If this copy throws, the exception is
-                    // not caught here.
+                    // not caught here. LiteDB 5 keeps recent writes in a log beside the data file,
+                    // which it would lay over the copy, so a checkpoint first folds it in and removes it.
+                    using (var db = PelraVex.Common.AppConfig.GetDataPath.OpenDatabase()) db.Checkpoint();
                     File.Copy(pm.Text, PelraVex.Common.AppConfig.GetDataPath, true);
                     break;
                 }

@@ -8,9 +8,9 @@ namespace PelraVex.Common
     internal static class AppConfig
     {
         /// <summary>
-        /// The program folder, ending with a separator.
+        /// The program folder, ending with a separator (a test host gives its base folder without one).
         /// </summary>
-        internal static string Rt => AppDomain.CurrentDomain.BaseDirectory;
+        internal static string Rt => AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// The folder of the Setting file.
