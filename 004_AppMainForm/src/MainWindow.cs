@@ -50,7 +50,7 @@ namespace App.MainForm
             Add(bar, "分类", Categories);
             Add(bar, "设置", Settings);
             Add(bar, "备份/还原", () => FormHelper.Of(this, new ImportForm()));
-            Add(bar, "激活", Activate);
+            Add(bar, "激活", ActivateCode);
             Add(bar, "卡密", CardKey);
             Column(new DataGridViewCheckBoxColumn(), nameof(SiteGridItem.SelectItem), "", 30);
             Column(new DataGridViewTextBoxColumn(), nameof(SiteGridItem.Num), "序号", 40);
@@ -161,6 +161,7 @@ namespace App.MainForm
         {
             var cate = cbxCate.SelectedValue?.ToString();
             var status = cbxStatus.SelectedValue?.ToString();
+            cbxAll.Checked = false;
             var guids = products.GetSortedProducts().Select(p => p.Guid).ToList();
             grid.DataSource = items
                 .Where(i => cate == null || cate == AppConfig.C1.ToString()
@@ -355,7 +356,7 @@ namespace App.MainForm
             }
         }
 
-        void Activate()
+        void ActivateCode()
         {
             var code = new TextBox { Width = 300 };
             if (Ask("激活", ("激活码", code)))

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DwrUtility;
 using Microsoft.Web.Administration;
@@ -33,10 +34,8 @@ namespace PelraVex.Common
             tip.ClientSize = label.PreferredSize;
             var area = owner?.Bounds ?? Screen.PrimaryScreen.WorkingArea;
             tip.Load += (s, e) => tip.Location = new Point(area.X + (area.Width - tip.Width) / 2, area.Y + (area.Height - tip.Height) / 2);
-            var timer = new Timer { Interval = Math.Max(ms, 1) };
-            timer.Tick += (s, e) => { timer.Dispose(); tip.Close(); };
             tip.Show();
-            timer.Start();
+            Task.Delay(ms).ContinueWith(t => tip.BeginInvoke(new Action(tip.Close)));
         }
 
         /// <summary>

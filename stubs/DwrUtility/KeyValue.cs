@@ -22,7 +22,7 @@ namespace DwrUtility
             Name = name;
         }
 
-        public string Name { get; }
+        protected string Name { get; }
 
         public abstract List<T> GetData();
     }

@@ -28,8 +28,6 @@ namespace Microsoft.Web.Administration
 
         public ConfigurationElementCollection GetCollection() => new ConfigurationElementCollection(Element);
 
-        public ConfigurationElementCollection GetCollection(string collectionName) => GetChildElement(collectionName).GetCollection();
-
         public override bool Equals(object obj) => obj is ConfigurationElement other && other.Element == Element;
 
         public override int GetHashCode() => Element.GetHashCode();
@@ -93,8 +91,6 @@ namespace Microsoft.Web.Administration
         private List<XElement> Items() => (itemName == null ? Element.Elements() : Element.Elements(itemName)).ToList();
 
         public int Count => Items().Count;
-
-        public T this[int index] => wrap(Items()[index]);
 
         public bool AllowsAdd => true;
 

@@ -6,7 +6,7 @@ using System.Xml.Linq;
 
 namespace Microsoft.Web.Administration
 {
-    public sealed class ServerManager : IDisposable
+    public sealed class ServerManager
     {
         private readonly XDocument document;
 
@@ -26,8 +26,6 @@ namespace Microsoft.Web.Administration
         public void CommitChanges() => Save(document);
 
         public Configuration GetWebConfiguration(string siteName) => new Configuration(document.Root, siteName);
-
-        public void Dispose() { }
 
         internal static string ConfigPath
         {

@@ -74,11 +74,8 @@ namespace Microsoft.Web.Administration
     {
         internal ApplicationCollection(XElement element) : base(element, "application", e => new Application(e)) { }
 
-        public new Application this[string path] => Find("path", path);
-
         public Application Add(string path, string physicalPath)
         {
-            if (this[path] != null) throw new ArgumentException("An application with path '" + path + "' already exists.", nameof(path));
             var app = AddNewElement();
             app.Path = path;
             app.VirtualDirectories.Add("/", physicalPath);
@@ -101,11 +98,8 @@ namespace Microsoft.Web.Administration
     {
         internal VirtualDirectoryCollection(XElement element) : base(element, "virtualDirectory", e => new VirtualDirectory(e)) { }
 
-        public new VirtualDirectory this[string path] => Find("path", path);
-
         public VirtualDirectory Add(string path, string physicalPath)
         {
-            if (this[path] != null) throw new ArgumentException("A virtual directory with path '" + path + "' already exists.", nameof(path));
             var dir = AddNewElement();
             dir.Path = path;
             dir.PhysicalPath = physicalPath;
@@ -162,16 +156,6 @@ namespace Microsoft.Web.Administration
                 if (ip == "" || ip == "*") address = IPAddress.Any;
                 else if (!IPAddress.TryParse(ip, out address)) return null;
                 return new IPEndPoint(address, p);
-            }
-        }
-
-        public string Host
-        {
-            get
-            {
-                var info = BindingInformation ?? "";
-                int hostColon = info.LastIndexOf(':');
-                return hostColon > 0 && info.LastIndexOf(':', hostColon - 1) >= 0 ? info.Substring(hostColon + 1) : "";
             }
         }
     }
