@@ -26,6 +26,7 @@ namespace App.MainForm
         readonly ComboBox cbxCate = Combo(), cbxStatus = Combo();
         readonly CheckBox cbxAll = new CheckBox { Size = new Size(15, 15) };
         List<SiteGridItem> items = new List<SiteGridItem>();
+        List<Category> categories = new List<Category>();
 
         internal MainWindow()
         {
@@ -133,7 +134,7 @@ namespace App.MainForm
         void Reload()
         {
             var pools = sites.GetPoolList();
-            var cates = products.GetSortedProducts();
+            categories = products.GetSortedProducts();
             var docs = new SitePortCache().GetData();
             items = sites.GetSiteList().Select((s, i) =>
             {
@@ -147,7 +148,7 @@ namespace App.MainForm
                     Address = string.Join(" ", s.Site.Bindings.Select(b => b.Protocol + "://" + b.BindingInformation)),
                     PipelineMode = pool?.PipelineMode, NetClrVersion = pool?.NetClrVersion,
                     PhysicalPath = app?.VirtualDirectories.FirstOrDefault()?.PhysicalPath,
-                    Server = s, Pool = pool, CategoryId = s.CategoryId, CategoryName = cates.Find(c => c.Guid == s.CategoryId)?.Name,
+                    Server = s, Pool = pool, CategoryId = s.CategoryId, CategoryName = categories.Find(c => c.Guid == s.CategoryId)?.Name,
                     DefaultDocument = docs.Find(d => d.Key == s.Site.Name)?.Value, ProxyUrls = s.ProxyUrls, Remark = s.Remark
                 };
             }).ToList();
@@ -162,10 +163,9 @@ namespace App.MainForm
             var cate = cbxCate.SelectedValue?.ToString();
             var status = cbxStatus.SelectedValue?.ToString();
             cbxAll.Checked = false;
-            var guids = products.GetSortedProducts().Select(p => p.Guid).ToList();
             grid.DataSource = items
                 .Where(i => cate == null || cate == AppConfig.C1.ToString()
-                    || (cate == AppConfig.C2.ToString() ? !guids.Contains(i.CategoryId) : i.CategoryId.ToString() == cate))
+                    || (cate == AppConfig.C2.ToString() ? !categories.Exists(c => c.Guid == i.CategoryId) : i.CategoryId.ToString() == cate))
                 .Where(i => status == "1" ? i.Server.Site.State == ObjectState.Started : status != "2" || i.Server.Site.State != ObjectState.Started)
                 .ToList();
             var rect = grid.GetCellDisplayRectangle(0, -1, true);

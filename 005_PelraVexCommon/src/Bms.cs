@@ -16,7 +16,12 @@ namespace PelraVex.Common
     {
         private static string ConfigFile => Path.Combine(EnvironmentHelper.GetSystemDir(), "inetsrv", "config", "applicationHost.config");
 
-        private static string BackupDir(string name) => string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), name);
+        /// <summary>
+        /// The folder of a configuration backup.
+        /// </summary>
+        internal static string BackupDir(string name) => string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), name);
+
+        private static string BackupFile(string name) => Path.Combine(BackupDir(name), Path.GetFileName(ConfigFile));
 
         /// <summary>
         /// Makes a configuration backup named by the time.
@@ -29,7 +34,7 @@ namespace PelraVex.Common
                 Directory.CreateDirectory(BackupDir(name));
                 if (File.Exists(ConfigFile))
                 {
-                    File.Copy(ConfigFile, Path.Combine(BackupDir(name), Path.GetFileName(ConfigFile)), true);
+                    File.Copy(ConfigFile, BackupFile(name), true);
                 }
                 err = null;
                 return true;
@@ -53,10 +58,9 @@ namespace PelraVex.Common
                     err = string.Format(AppStrings.Tl, name);
                     return false;
                 }
-                var file = Path.Combine(BackupDir(name), Path.GetFileName(ConfigFile));
-                if (File.Exists(file))
+                if (File.Exists(BackupFile(name)))
                 {
-                    File.Copy(file, ConfigFile, true);
+                    File.Copy(BackupFile(name), ConfigFile, true);
                 }
                 else
                 {

@@ -92,7 +92,7 @@ namespace PelraVex.Common
             var zip = Path.Combine(Path.GetTempPath(), name);
             try
             {
-                if (!ZipHelper.Compression(string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), name), zip, out error))
+                if (!ZipHelper.Compression(Bms.BackupDir(name), zip, out error))
                 {
                     return false;
                 }

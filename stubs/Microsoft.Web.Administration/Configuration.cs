@@ -32,10 +32,9 @@ namespace Microsoft.Web.Administration
 
         public override int GetHashCode() => Element.GetHashCode();
 
-        internal string Get(string name) => Element.Attribute(name)?.Value;
+        internal string Get(string name) => (string)this[name];
 
-        internal void Set(string name, object value) =>
-            Element.SetAttributeValue(name, value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture));
+        internal void Set(string name, object value) => this[name] = value;
 
         internal static XElement Child(XElement parent, string name)
         {
