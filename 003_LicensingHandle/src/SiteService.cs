@@ -363,7 +363,7 @@ namespace PelraVex.Handle
         /// <returns></returns>
         internal bool DeleteSites(List<string> names, out string msg, bool removeRelation)
         {
-            var s = new ServerManager();
+            using var s = new ServerManager();
             var sites = s.Sites;
             var list = new List<SiteBinding>();
             foreach (var name in names)

@@ -14,7 +14,7 @@ namespace App.MainForm
     {
         /// <summary>
         /// Fills a category list from Category records. The keys are display texts, so a category name
-        /// that equals one of the fixed entries makes Add throw.
+        /// that equals one of the fixed entries is left out.
         /// </summary>
         internal static void AddOptionsToCombo(this ComboBox cb, bool includeAll, bool includeUngrouped, string defaultText = "默认")
         {
@@ -32,7 +32,10 @@ namespace App.MainForm
 
             foreach (Category p in all)
             {
-                dict.Add(p.Name, p.Guid.ToString());
+                if (!dict.ContainsKey(p.Name))
+                {
+                    dict.Add(p.Name, p.Guid.ToString());
+                }
             }
             // BindDictionary selects "0" first. The next line then overrides that with
             // AppConfig.C0.

@@ -267,7 +267,7 @@ namespace App.MainForm
                         if (!Bms.Dbu(model.FileName, out err))
                         {
                             bgw.ReportProgress(10, Strings.Gx);
-                            Logger.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + model.FileName);
                         }
                         // Sends 90 with no payload, so the UI shows the generic success text
                         // instead of counts.
@@ -292,7 +292,7 @@ namespace App.MainForm
                 if (param.Number == 2)
                 {
                     //应用程序池
-                    ServerManager sm = new ServerManager();
+                    using ServerManager sm = new ServerManager();
                     List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
                     List<string> appPools2;
                     h = Bms.Rbn(h, appPools, out appPools2);
@@ -306,7 +306,7 @@ namespace App.MainForm
                 else if (param.Number == 3)
                 {
                     //覆盖现有的冲突
-                    ServerManager sm = new ServerManager();
+                    using ServerManager sm = new ServerManager();
                     List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
                     List<string> addSites = Bms.Gs(i);
                     //取出与现有重复的网站

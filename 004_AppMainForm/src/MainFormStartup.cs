@@ -99,8 +99,8 @@ namespace App.MainForm
 
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((object s, RunWorkerCompletedEventArgs e) =>
             {
-                // A null result selects style 1; any result, true or false, selects 2.
-                int V1V2 = e.Result == null ? 1 : 2;
+                // An error or a null result selects style 1; any result, true or false, selects 2.
+                int V1V2 = e.Error != null || e.Result == null ? 1 : 2;
                 Notifier.B(Strings.Kf, Strings.Im, Strings.Nq, V1V2);
             });
 

@@ -182,7 +182,7 @@ namespace PelraVex.Common
             }
             try
             {
-                var sm = new ServerManager();
+                using var sm = new ServerManager();
                 foreach (var p in Gpc(pools).Where(p => sm.ApplicationPools[(string)p.Attribute("name")] == null))
                 {
                     var pool = sm.ApplicationPools.Add((string)p.Attribute("name"));

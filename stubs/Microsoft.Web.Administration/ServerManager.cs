@@ -6,7 +6,7 @@ using System.Xml.Linq;
 
 namespace Microsoft.Web.Administration
 {
-    public sealed class ServerManager
+    public sealed class ServerManager : IDisposable
     {
         private readonly XDocument document;
 
@@ -24,6 +24,11 @@ namespace Microsoft.Web.Administration
         public ApplicationPoolCollection ApplicationPools { get; }
 
         public void CommitChanges() => Save(document);
+
+        /// <summary>The document is read whole and the file closed at once, so there is nothing to release.</summary>
+        public void Dispose()
+        {
+        }
 
         public Configuration GetWebConfiguration(string siteName) => new Configuration(document.Root, siteName);
 

@@ -1,5 +1,10 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using App.MainForm;
 using PelraVex.Common;
 using PelraVex.Handle;
@@ -21,6 +26,27 @@ namespace PelraVex.Tests
             Assert.False(new SessionLoader().A1(out var m));
             Assert.False(m.IsEnabled);
             Assert.Equal(AppStrings.Sa, m.Caption);
+        }
+
+        /// <summary>
+        /// Runs the start-up worker on a window, as its Load does, with start-up work that failed.
+        /// </summary>
+        [Fact]
+        public void StartUpNotifiesWhenItsWorkFails()
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            GlobalState.PendingTask = Task.FromException(new IOException());
+            typeof(MainFormStartup).GetMethod("LoadingV1", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { new MainWindow() });
+            Func<bool> shown = () => System.Windows.Forms.Application.OpenForms.Cast<Form>()
+                .Any(f => f.Controls.Count > 0 && f.Controls[0].Text.StartsWith(Strings.Kf));
+            var until = DateTime.Now.AddSeconds(10);
+            while (!shown() && DateTime.Now < until)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(shown());
         }
 
         [Fact]
