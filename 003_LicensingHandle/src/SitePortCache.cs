@@ -18,7 +18,7 @@ namespace PelraVex.Handle
 
         public override List<KeyValue> GetData()
         {
-            var serverManager = new ServerManager();
+            using var serverManager = new ServerManager();
             var siteNames = serverManager.Sites.Select(p => p.Name).OrderBy(p => p).ToList();
             var list = new List<KeyValue>();
             foreach (var siteName in siteNames)

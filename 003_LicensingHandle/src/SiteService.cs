@@ -32,7 +32,7 @@ namespace PelraVex.Handle
         /// </summary>
         internal void AddMimeType(string siteName, string fileExt, string mimeType)
         {
-            var s = new ServerManager();
+            using var s = new ServerManager();
             var collection = s.GetWebConfiguration(siteName)
                 .GetSection(AppStrings.Lp)
                 .GetCollection();

@@ -126,9 +126,9 @@ namespace PelraVex.Common
                 {
                     foreach (DataGridViewRow row in gv.Rows)
                     {
-                        // Value is called without a null check, so every row needs a non-null
-                        // value in the idName column.
-                        if (row.Cells[idName].Value.Equals(id))
+                        // id is not null here, so a row with no value in the idName column is
+                        // simply not matched.
+                        if (id.Equals(row.Cells[idName].Value))
                         {
                             row.Selected = true;
 
