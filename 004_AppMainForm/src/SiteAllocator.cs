@@ -25,9 +25,7 @@ namespace App.MainForm
 
             try
             {
-                Microsoft .Web.Administration.ServerManager sm;
-
-            sm = new ServerManager();
+            using Microsoft.Web.Administration.ServerManager sm = new ServerManager();
                 List<int> li = new List<int>();
                 List<String> lw = new List<string>();
 
