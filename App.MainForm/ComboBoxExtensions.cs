@@ -18,7 +18,7 @@ namespace App.MainForm
         /// </summary>
         internal static void AddOptionsToCombo(this ComboBox cb, bool includeAll, bool includeUngrouped, string defaultText = "默认")
         {
-            List<Category> all = BizCate.GetSortedProducts();
+            List<Category> all = BizCate.GetSortedCategories();
             Dictionary<string, string> dict = new Dictionary<string, string>() { { defaultText, AppConfig.C0.ToString() }
             };
             if (includeUngrouped)
@@ -112,6 +112,6 @@ namespace App.MainForm
             cb.DataSource = ls;
         }
 
-        static readonly ProductHandler BizCate = new ProductHandler();
+        static readonly CategoryHandler BizCate = new CategoryHandler();
     }
 }

@@ -21,7 +21,7 @@ namespace App.MainForm
         static readonly Bitmap Running = Dot(Color.LimeGreen), Halted = Dot(Color.Red);
 
         readonly SiteService sites = new SiteService();
-        readonly ProductHandler products = new ProductHandler();
+        readonly CategoryHandler categoryHandler = new CategoryHandler();
         readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, RowHeadersVisible = false };
         readonly ComboBox cbxCate = Combo(), cbxStatus = Combo();
         readonly CheckBox cbxAll = new CheckBox { Size = new Size(15, 15) };
@@ -134,7 +134,7 @@ namespace App.MainForm
         void Reload()
         {
             var pools = sites.GetPoolList();
-            categories = products.GetSortedProducts();
+            categories = categoryHandler.GetSortedCategories();
             var docs = new SitePortCache().GetData();
             items = sites.GetSiteList().Select((s, i) =>
             {
@@ -273,7 +273,7 @@ namespace App.MainForm
                 remark = new TextBox { Width = 300, Text = item.Remark };
             if (Ask(item.Name, ("备注名", nameRemark), ("代理地址", proxy), ("备注", remark)))
             {
-                Done(sites.UpdateSiteSettings(new Sim
+                Done(sites.UpdateSiteSettings(new SiteRecord
                 {
                     Guid = item.Server.Guid == Guid.Empty ? Guid.NewGuid() : item.Server.Guid, SiteName = item.Name, CategoryId = item.CategoryId,
                     NameRemark = nameRemark.Text, ProxyUrls = proxy.Text, Remark = remark.Text
@@ -294,7 +294,7 @@ namespace App.MainForm
         void Categories()
         {
             var list = new ListBox { Size = new Size(300, 240), DisplayMember = nameof(Category.Name) };
-            Action fill = () => list.DataSource = products.GetSortedProducts();
+            Action fill = () => list.DataSource = categoryHandler.GetSortedCategories();
             var form = new Form { Text = "分类", FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterParent, AutoSize = true };
             var panel = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown };
             panel.Controls.Add(list);
@@ -305,7 +305,7 @@ namespace App.MainForm
                 var sort = new NumericUpDown { Maximum = 9999 };
                 if (Ask("新建分类", ("名称", name), ("排序", sort)))
                 {
-                    Done(products.TryAddProducts(new List<string> { name.Text.Trim() }, (int)sort.Value, out var msg), msg);
+                    Done(categoryHandler.TryAddCategories(new List<string> { name.Text.Trim() }, (int)sort.Value, out var msg), msg);
                 }
                 fill();
             });
@@ -321,7 +321,7 @@ namespace App.MainForm
                 {
                     m.Name = name.Text.Trim();
                     m.Sort = (int)sort.Value;
-                    Done(products.TryUpdateProduct(m, out var msg), msg);
+                    Done(categoryHandler.TryUpdateCategory(m, out var msg), msg);
                 }
                 fill();
             });
@@ -329,7 +329,7 @@ namespace App.MainForm
             {
                 if (list.SelectedItem is Category m)
                 {
-                    Done(products.DeleteProducts(new List<int> { m.Id }), AppStrings.Ow);
+                    Done(categoryHandler.DeleteCategories(new List<int> { m.Id }), AppStrings.Ow);
                 }
                 fill();
             });

@@ -13,9 +13,9 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 卡密
     /// </summary>
-    internal class CardKeyDataAccess : Bda
+    internal class CardKeyDataAccess : BaseDataAccess
     {
-        protected override LiteDatabase Glb(string p = null)
+        protected override LiteDatabase GetDatabase(string p = null)
         {
             return new LiteDatabase(AppDomain.CurrentDomain.BaseDirectory + Sx.Xn);
         }

@@ -8,11 +8,11 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 配置
     /// </summary>
-    internal class ConfigDataAccess : Bda
+    internal class ConfigDataAccess : BaseDataAccess
     {
         private static readonly string ConfigTb = Sx.Jq;
 
-        protected override LiteDatabase Glb(string path = null)
+        protected override LiteDatabase GetDatabase(string path = null)
         {
             return path.OpenFallbackDatabase();
         }
@@ -20,11 +20,11 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// 获取配置数据
         /// </summary>
-        internal Cfm Get()
+        internal ConfigModel Get()
         {
             return this.Db(db =>
             {
-                var col = db.GetCollection<Cfm>(ConfigTb);
+                var col = db.GetCollection<ConfigModel>(ConfigTb);
                 var list = col.FindAll().ToList();
                 // The collection is meant to hold exactly one config document.
                 if (list.Count == 1)
@@ -33,8 +33,8 @@ namespace PelraVex.DataAccess
                 }
                 else if (list.Count == 0)
                 {
-                    // With an empty collection a default Cfm is stored, so Get never returns null.
-                    var cf = new Cfm();
+                    // With an empty collection a default ConfigModel is stored, so Get never returns null.
+                    var cf = new ConfigModel();
                     cf.Id = (int)col.Insert(cf);
                     return cf;
                 }
@@ -53,7 +53,7 @@ namespace PelraVex.DataAccess
         /// 更新配置
         /// </summary>
         /// <param name="m">配置</param>
-        internal bool Update(Cfm m)
+        internal bool Update(ConfigModel m)
         {
             return this.Update(ConfigTb, m);
         }

@@ -10,12 +10,12 @@ namespace PelraVex.Handle
     {
         private static readonly ConfigDataAccess Da = new ConfigDataAccess();
 
-        private static Cfm Current { get; set; }
+        private static ConfigModel Current { get; set; }
 
         /// <summary>
         /// 获取数据
         /// </summary>
-        internal Cfm Get()
+        internal ConfigModel Get()
         {
             if (Current == null)
             {
@@ -27,7 +27,7 @@ namespace PelraVex.Handle
         /// <summary>
         /// 更新数据
         /// </summary>
-        internal bool UpdateSettings(Cfm m)
+        internal bool UpdateSettings(ConfigModel m)
         {
             var b = Da.Update(m);
             if (b)

@@ -21,7 +21,7 @@ namespace PelraVex.Handle
         /// <summary>
         ///     静态操作
         /// </summary>
-        private static readonly ProductDataAccess Da = new ProductDataAccess();
+        private static readonly SiteDataAccess Da = new SiteDataAccess();
 
         #region 站点操作
 
@@ -132,9 +132,9 @@ namespace PelraVex.Handle
         /// the name remark, proxy URLs and remark, and keeps its Guid and category. A missing one
         /// is inserted from the model as it is.
         /// </summary>
-        internal bool UpdateSiteSettings(Sim model)
+        internal bool UpdateSiteSettings(SiteRecord model)
         {
-            var s = Da.Gsi(model.SiteName);
+            var s = Da.GetSite(model.SiteName);
             if (s != null)
             {
                 s.NameRemark = model.NameRemark;
@@ -142,11 +142,11 @@ namespace PelraVex.Handle
                 s.Remark = model.Remark;
 
 
-                return Da.Usi(s);
+                return Da.UpdateSite(s);
             }
             else
             {
-                return Da.Asi(model);
+                return Da.AddSite(model);
             }
         }
 
@@ -222,7 +222,7 @@ namespace PelraVex.Handle
                 // below has a committed site to remove.
                 s.CommitChanges();
 
-                var add = Da.Asi(new Sim { Guid = Guid.NewGuid(), SiteName = site.Name, CategoryId = categoryId });
+                var add = Da.AddSite(new SiteRecord { Guid = Guid.NewGuid(), SiteName = site.Name, CategoryId = categoryId });
                 if (!add)
                 {
                     // If the local record cannot be saved, the site is removed again so IIS and
@@ -277,7 +277,7 @@ namespace PelraVex.Handle
 
         internal bool UpdateSiteCategory(Guid cateId, List<string> siteNames)
         {
-            return Da.Usc(cateId, siteNames);
+            return Da.UpdateSiteCategory(cateId, siteNames);
         }
 
         #endregion
@@ -349,7 +349,7 @@ namespace PelraVex.Handle
 
             s.CommitChanges();
             // The local record is removed only after the IIS commit succeeds.
-            Da.Dsi(new[] { m.Site.Name }.ToList());
+            Da.DeleteSites(new[] { m.Site.Name }.ToList());
             msg = null;
             return true;
         }
@@ -402,7 +402,7 @@ namespace PelraVex.Handle
             s.CommitChanges();
             if (removeRelation)
             {
-                Da.Dsi(list.Select(p => p.Site.Name).ToList());
+                Da.DeleteSites(list.Select(p => p.Site.Name).ToList());
             }
 
             msg = null;
@@ -468,13 +468,13 @@ namespace PelraVex.Handle
             // Every IIS site is listed whether or not it has a stored record. Stored fields are
             // mapped onto the view when a record with the same name exists, matched
             // case-sensitively.
-            var models = Da.Gsi();
+            var models = Da.GetSites();
             foreach (var site in s.Sites)
             {
                 var data = models.Find(p => p.SiteName == site.Name);
                 if (data != null)
                 {
-                    var model = data.Mapper<Sim, ManagedSite>();
+                    var model = data.Mapper<SiteRecord, ManagedSite>();
                     model.Site = site;
                     list.Add(model);
                 }
@@ -543,7 +543,7 @@ namespace PelraVex.Handle
                 }
             }
 
-            return Da.Ubd(model);
+            return Da.SaveBackup(model);
         }
 
         /// <summary>
@@ -558,7 +558,7 @@ namespace PelraVex.Handle
             {
                 // A null result, for example an unreadable file, becomes a message, not an
                 // exception. Exceptions are logged and also turned into a message.
-                var m = Da.Gbd(path);
+                var m = Da.GetBackup(path);
                 if (m == null)
                 {
                     msg = AppStrings.Qb;
@@ -585,8 +585,8 @@ namespace PelraVex.Handle
         /// <returns></returns>
         internal bool ApplyPackageUpdate(BlobPart pm, ConfigSnapshot m, out string msg)
         {
-            // Gbd(null) loads the current stored data to merge the backup into.
-            var data = Da.Gbd(null);
+            // GetBackup(null) loads the current stored data to merge the backup into.
+            var data = Da.GetBackup(null);
             // Modes 1 to 3 merge by Guid. Mode 4 replaces the data file with the chosen file. Any
             // other value does nothing and still returns true.
             switch (pm.Number)
@@ -635,7 +635,7 @@ namespace PelraVex.Handle
                         .Select(g => g.p)
                         .ToList();
 
-                    if (!Da.Ubm(updateCategories, addCategories, updateSiteInfos, addSiteInfo, out var tm))
+                    if (!Da.MergeBackup(updateCategories, addCategories, updateSiteInfos, addSiteInfo, out var tm))
                     {
                         msg = tm;
                         return false;

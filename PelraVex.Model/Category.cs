@@ -3,7 +3,7 @@ namespace PelraVex.Model
     using System;
 
     /// <summary>
-    /// Site grouping. Sort sets the display order, and Guid is the value that Sim.CategoryId refers
+    /// Site grouping. Sort sets the display order, and Guid is the value that SiteRecord.CategoryId refers
     /// to.
     /// </summary>
     internal class Category : IKeyed

@@ -11,10 +11,10 @@ namespace PelraVex.Model
         public BlobRecord Blob { get; set; }
 
         /// <summary>
-        /// Categories; each Sim points back to one of these through its CategoryId.
+        /// Categories; each SiteRecord points back to one of these through its CategoryId.
         /// </summary>
         public List<Category> Cate { get; set; }
 
-        public List<Sim> Server { get; set; }
+        public List<SiteRecord> Server { get; set; }
     }
 }

@@ -6,7 +6,7 @@ namespace PelraVex.Model
     /// Adds the live IIS Site object to the stored record; that object is not part of the stored
     /// fields.
     /// </summary>
-    internal class ManagedSite : Sim
+    internal class ManagedSite : SiteRecord
     {
         public Site Site { get; set; }
     }

@@ -10,7 +10,7 @@ namespace PelraVex.Model
     internal class SiteGridItem
     {
         /// <summary>
-        /// Long id, unlike the int Id used on Sim and Category.
+        /// Long id, unlike the int Id used on SiteRecord and Category.
         /// </summary>
         public long Id { get; set; }
 

@@ -18,7 +18,7 @@ namespace PelraVex.Tests
     public class BackupTests : TestBase
     {
         readonly SiteService sites = new SiteService();
-        readonly ProductHandler products = new ProductHandler();
+        readonly CategoryHandler categoryHandler = new CategoryHandler();
 
         Guid Sites()
         {
@@ -26,10 +26,10 @@ namespace PelraVex.Tests
             var m = cache.Get();
             m.C = m.D = false;
             cache.UpdateSettings(m);
-            Assert.True(products.TryAddProducts(new List<string> { "c" }, 1, out _));
-            var cate = products.GetSortedProducts().Single().Guid;
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "c" }, 1, out _));
+            var cate = categoryHandler.GetSortedCategories().Single().Guid;
             Assert.True(sites.CreateSite("one", Folder("one"), 10001, "v2.0", cate, out var msg), msg);
-            Assert.True(sites.UpdateSiteSettings(new Sim { SiteName = "one", Remark = "r" }));
+            Assert.True(sites.UpdateSiteSettings(new SiteRecord { SiteName = "one", Remark = "r" }));
             return cate;
         }
 
@@ -66,7 +66,7 @@ namespace PelraVex.Tests
             var sm = new ServerManager();
             Assert.Equal("one", sm.Sites["one"].Applications.First().ApplicationPoolName);
             Assert.Equal("v2.0", sm.ApplicationPools["one"].ManagedRuntimeVersion);
-            Assert.Equal(cate, products.GetSortedProducts().Single().Guid);
+            Assert.Equal(cate, categoryHandler.GetSortedCategories().Single().Guid);
             var site = sites.GetSiteList().Single();
             Assert.Equal(new object[] { cate, "r" }, new object[] { site.CategoryId, site.Remark });
             Assert.Empty(Directory.GetDirectories(Path.GetDirectoryName(string.Format(Strings.Th, DwrUtility.EnvironmentHelper.GetSystemDir(), "x"))));
@@ -77,7 +77,7 @@ namespace PelraVex.Tests
         {
             Sites();
             Assert.True(FormHelper.Bu(Folder("backup"), out var err, out var file), err);
-            Assert.True(sites.UpdateSiteSettings(new Sim { SiteName = "one", Remark = "changed" }));
+            Assert.True(sites.UpdateSiteSettings(new SiteRecord { SiteName = "one", Remark = "changed" }));
             Restore(3, file);
             Assert.Equal(new[] { "one" }, new ServerManager().Sites.Select(p => p.Name));
             Assert.Equal("r", sites.GetSiteList().Single().Remark);
@@ -119,18 +119,18 @@ namespace PelraVex.Tests
             var backup = new ConfigSnapshot
             {
                 Cate = new List<Category> { new Category { Guid = cate, Name = "c2", Sort = 5 }, new Category { Guid = other, Name = "d", Sort = 1 } },
-                Server = new List<Sim> { new Sim { Guid = record.Guid, SiteName = "one", CategoryId = other, Remark = "x" }, new Sim { Guid = Guid.NewGuid(), SiteName = "two" } }
+                Server = new List<SiteRecord> { new SiteRecord { Guid = record.Guid, SiteName = "one", CategoryId = other, Remark = "x" }, new SiteRecord { Guid = Guid.NewGuid(), SiteName = "two" } }
             };
             Assert.True(sites.ApplyPackageUpdate(new BlobPart { Number = 1 }, backup, out _));
-            Assert.Equal(new[] { "d", "c2" }, products.GetSortedProducts().Select(p => p.Name));
+            Assert.Equal(new[] { "d", "c2" }, categoryHandler.GetSortedCategories().Select(p => p.Name));
             var one = sites.GetSiteList().Single();
             Assert.Equal(new object[] { other, "x" }, new object[] { one.CategoryId, one.Remark });
-            Assert.NotNull(new PelraVex.DataAccess.ProductDataAccess().Gsi("two"));
+            Assert.NotNull(new PelraVex.DataAccess.SiteDataAccess().GetSite("two"));
             var copy = Path.Combine(Folder("copy"), "data");
             File.Copy(AppConfig.GetDataPath, copy);
             File.Delete(AppConfig.GetDataPath);
             Assert.True(sites.ApplyPackageUpdate(new BlobPart { Number = 4, Text = copy }, null, out _));
-            Assert.Equal(2, products.GetSortedProducts().Count);
+            Assert.Equal(2, categoryHandler.GetSortedCategories().Count);
         }
     }
 }

@@ -9,42 +9,42 @@ namespace PelraVex.Tests
 {
     public class CategoryTests : TestBase
     {
-        readonly ProductHandler products = new ProductHandler();
+        readonly CategoryHandler categoryHandler = new CategoryHandler();
 
         [Fact]
         public void AddRenameResortAndDeleteCategories()
         {
-            Assert.True(products.TryAddProducts(new List<string> { "b" }, 2, out _));
-            Assert.True(products.TryAddProducts(new List<string> { "a" }, 1, out _));
-            Assert.Equal(new[] { "a", "b" }, products.GetSortedProducts().Select(p => p.Name));
-            var a = products.GetSortedProducts()[0];
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "b" }, 2, out _));
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "a" }, 1, out _));
+            Assert.Equal(new[] { "a", "b" }, categoryHandler.GetSortedCategories().Select(p => p.Name));
+            var a = categoryHandler.GetSortedCategories()[0];
             a.Name = "c";
             a.Sort = 3;
-            Assert.True(products.TryUpdateProduct(a, out _));
-            Assert.Equal(new[] { "b", "c" }, products.GetSortedProducts().Select(p => p.Name));
-            Assert.True(products.DeleteProducts(new List<int> { a.Id }));
-            Assert.Equal("b", products.GetSortedProducts().Single().Name);
+            Assert.True(categoryHandler.TryUpdateCategory(a, out _));
+            Assert.Equal(new[] { "b", "c" }, categoryHandler.GetSortedCategories().Select(p => p.Name));
+            Assert.True(categoryHandler.DeleteCategories(new List<int> { a.Id }));
+            Assert.Equal("b", categoryHandler.GetSortedCategories().Single().Name);
         }
 
         [Fact]
         public void TryAddProductsRefusesADuplicateAndAThirdCategory()
         {
-            Assert.True(products.TryAddProducts(new List<string> { "One" }, 1, out _));
-            Assert.False(products.TryAddProducts(new List<string> { "One" }, 2, out var msg));
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "One" }, 1, out _));
+            Assert.False(categoryHandler.TryAddCategories(new List<string> { "One" }, 2, out var msg));
             Assert.Equal(string.Format(AppStrings.Sk, "One"), msg);
-            Assert.True(products.TryAddProducts(new List<string> { "Two" }, 2, out _));
-            Assert.False(products.TryAddProducts(new List<string> { "Three" }, 3, out msg));
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "Two" }, 2, out _));
+            Assert.False(categoryHandler.TryAddCategories(new List<string> { "Three" }, 3, out msg));
             Assert.Equal(AppStrings.Ki, msg);
-            Assert.Equal(2, products.GetSortedProducts().Count);
+            Assert.Equal(2, categoryHandler.GetSortedCategories().Count);
         }
 
         [Fact]
         public void TryUpdateProductRefusesADuplicate()
         {
-            Assert.True(products.TryAddProducts(new List<string> { "a", "b" }, 1, out _));
-            var b = products.GetSortedProducts()[1];
+            Assert.True(categoryHandler.TryAddCategories(new List<string> { "a", "b" }, 1, out _));
+            var b = categoryHandler.GetSortedCategories()[1];
             b.Name = "A";
-            Assert.False(products.TryUpdateProduct(b, out var msg));
+            Assert.False(categoryHandler.TryUpdateCategory(b, out var msg));
             Assert.Equal(string.Format(AppStrings.Sk, "A"), msg);
         }
 

@@ -104,12 +104,12 @@ namespace PelraVex.Tests
             Settings(false);
             Create("one", 10001);
             var cate = Guid.NewGuid();
-            Assert.True(sites.UpdateSiteSettings(new Sim { Guid = Guid.NewGuid(), SiteName = "new", CategoryId = cate, Remark = "r1" }));
-            Assert.True(sites.UpdateSiteSettings(new Sim { Guid = Guid.NewGuid(), SiteName = "one", CategoryId = cate, NameRemark = "n", ProxyUrls = "p", Remark = "r" }));
+            Assert.True(sites.UpdateSiteSettings(new SiteRecord { Guid = Guid.NewGuid(), SiteName = "new", CategoryId = cate, Remark = "r1" }));
+            Assert.True(sites.UpdateSiteSettings(new SiteRecord { Guid = Guid.NewGuid(), SiteName = "one", CategoryId = cate, NameRemark = "n", ProxyUrls = "p", Remark = "r" }));
             var one = sites.GetSiteList().Single();
             Assert.Equal(new[] { "n", "p", "r" }, new[] { one.NameRemark, one.ProxyUrls, one.Remark });
             Assert.Equal(AppConfig.C0, one.CategoryId);
-            Assert.Equal("r1", new PelraVex.DataAccess.ProductDataAccess().Gsi("new").Remark);
+            Assert.Equal("r1", new PelraVex.DataAccess.SiteDataAccess().GetSite("new").Remark);
         }
 
         [Fact]
@@ -120,7 +120,7 @@ namespace PelraVex.Tests
             var cate = Guid.NewGuid();
             Assert.True(sites.UpdateSiteCategory(cate, new List<string> { "ONE", "other" }));
             Assert.Equal(cate, sites.GetSiteList().Single().CategoryId);
-            Assert.Equal(cate, new PelraVex.DataAccess.ProductDataAccess().Gsi("other").CategoryId);
+            Assert.Equal(cate, new PelraVex.DataAccess.SiteDataAccess().GetSite("other").CategoryId);
         }
 
         [Fact]

@@ -12,17 +12,17 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 数据库
     /// </summary>
-    internal class ProductDataAccess : Bda
+    internal class SiteDataAccess : BaseDataAccess
     {
         private static readonly string ServerTb = Sx.Wg;
         private static readonly string CategoryTb = Sx.Ad;
         private static readonly string BackupTb = Sx.Ib;
         /// <summary>
-        /// This is the default data file used by Gbd when no path is given.
+        /// This is the default data file used by GetBackup when no path is given.
         /// </summary>
         private static string Path => AppConfig.GetDataPath;
 
-        protected override LiteDatabase Glb(string path = null)
+        protected override LiteDatabase GetDatabase(string path = null)
         {
             return path.OpenDatabase();
         }
@@ -32,29 +32,29 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// 获取服务器全部数据源
         /// </summary>
-        internal List<Sim> Gsi()
+        internal List<SiteRecord> GetSites()
         {
-            return this.GetList<Sim>(ServerTb);
+            return this.GetList<SiteRecord>(ServerTb);
         }
 
         /// <param name="list">待更新的数据</param>
-        internal bool Usi(List<Sim> list)
+        internal bool UpdateSites(List<SiteRecord> list)
         {
             var res = this.UpdateBulk(ServerTb, list);
             return res == list.Count;
         }
 
-        internal bool Usi(Sim m)
+        internal bool UpdateSite(SiteRecord m)
         {
             return this.Update(ServerTb, m);
         }
 
-        internal bool Usc(Guid cateId, List<string> siteNames)
+        internal bool UpdateSiteCategory(Guid cateId, List<string> siteNames)
         {
             
             return Db(db =>
             {
-                var col = db.GetCollection<Sim>(ServerTb);
+                var col = db.GetCollection<SiteRecord>(ServerTb);
                 var orginalList = col.FindAll().ToList();
                 // Site names are matched case-insensitively; each matched record is reassigned to
                 // cateId in memory.
@@ -63,9 +63,9 @@ namespace PelraVex.DataAccess
                     p.CategoryId = cateId;
                     return p;
                 }).ToList();
-                // Names with no matching record become new Sim records under cateId. A name that
+                // Names with no matching record become new records under cateId. A name that
                 // appears twice in siteNames is inserted twice.
-                var inList = siteNames.LeftJoin(orginalList, p => p.ToLower(), p => p.SiteName.ToLower(), (p, q) => new { p, q }).Where(m => m.q == null).Select(g => new Sim { Guid = Guid.NewGuid(), CategoryId = cateId, SiteName = g.p }).ToList();
+                var inList = siteNames.LeftJoin(orginalList, p => p.ToLower(), p => p.SiteName.ToLower(), (p, q) => new { p, q }).Where(m => m.q == null).Select(g => new SiteRecord { Guid = Guid.NewGuid(), CategoryId = cateId, SiteName = g.p }).ToList();
                 if (upList.Count > 0)
                 {
                     foreach (var i in upList)
@@ -87,12 +87,12 @@ namespace PelraVex.DataAccess
             });
         }
 
-        internal bool Asi(Sim m)
+        internal bool AddSite(SiteRecord m)
         {
             return Db(db =>
             {
-                var col = db.GetCollection<Sim>(ServerTb);
-                // Every record with the same site name is deleted first, so Asi acts as
+                var col = db.GetCollection<SiteRecord>(ServerTb);
+                // Every record with the same site name is deleted first, so AddSite acts as
                 // replace-by-name and leaves only m.
                 var list = col.FindAll().Where(p => p.SiteName.IsEquals(m.SiteName)).ToList();
                 if (list.Count > 0)
@@ -107,21 +107,21 @@ namespace PelraVex.DataAccess
             });
         }
 
-        internal bool Dsi(List<string> siteNames)
+        internal bool DeleteSites(List<string> siteNames)
         {
-            // Unlike Usc and Asi, this match is case-sensitive.
-            var ids = this.GetList<Sim>(ServerTb).Where(p => siteNames.Contains(p.SiteName)).Select(p => p.Id).ToList();
-            var res = this.DeleteMany<Sim>(ServerTb, ids);
+            // Unlike UpdateSiteCategory and AddSite, this match is case-sensitive.
+            var ids = this.GetList<SiteRecord>(ServerTb).Where(p => siteNames.Contains(p.SiteName)).Select(p => p.Id).ToList();
+            var res = this.DeleteMany<SiteRecord>(ServerTb, ids);
             // Returns false if any matched record was not deleted, although earlier deletes still
             // take effect.
             return res == ids.Count;
         }
 
-        internal Sim Gsi(string siteName)
+        internal SiteRecord GetSite(string siteName)
         {
             // This lookup is also case-sensitive; it returns the first match, or null if there is
             // none.
-            return this.GetList<Sim>(ServerTb).FirstOrDefault(p => p.SiteName == siteName);
+            return this.GetList<SiteRecord>(ServerTb).FirstOrDefault(p => p.SiteName == siteName);
         }
 
         #endregion
@@ -129,18 +129,18 @@ namespace PelraVex.DataAccess
 
         #region 备案种类
 
-        internal List<Category> Gcl()
+        internal List<Category> GetCategories()
         {
             return this.GetList<Category>(CategoryTb);
         }
 
-        internal bool Acy(List<Category> list)
+        internal bool AddCategories(List<Category> list)
         {
             var res = this.AddBulk<Category>(CategoryTb, list);
             return res == list.Count;
         }
 
-        internal bool Dcy(List<int> ids)
+        internal bool DeleteCategories(List<int> ids)
         {
             var res = this.DeleteMany<Category>(CategoryTb, ids);
             return res == ids.Count;
@@ -149,7 +149,7 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// 更新备案种类
         /// </summary>
-        internal bool Ucy(Category m)
+        internal bool UpdateCategory(Category m)
         {
             return this.Update(CategoryTb, m);
         }
@@ -162,7 +162,7 @@ namespace PelraVex.DataAccess
         /// <summary>
         /// 异地备份
         /// </summary>
-        internal bool Ubd(BlobRecord model)
+        internal bool SaveBackup(BlobRecord model)
         {
             return this.Db(db =>
             {
@@ -179,8 +179,8 @@ namespace PelraVex.DataAccess
                 {
                     return false;
                 }
-                // Reads the saved document back and compares the lengths of A and B and the value
-                // of C, so a write that did not stick shows up as a failure. At this point the old
+                // Reads the saved document back and compares the lengths of Header and Body and the value
+                // of ContentType, so a write that did not stick shows up as a failure. At this point the old
                 // snapshot has already been deleted.
                 if (newModel.Header.Length != model.Header.Length || newModel.Body.Length != model.Body.Length || newModel.ContentType != model.ContentType)
                 {
@@ -194,23 +194,23 @@ namespace PelraVex.DataAccess
         /// 导出备份数据
         /// </summary>
         /// <param name="path">如果指定，表示在指定路径操作数据</param>
-        internal ConfigSnapshot Gbd(string path = null)
+        internal ConfigSnapshot GetBackup(string path = null)
         {
             // A blank or whitespace path falls back to the configured data file.
             if (path.IsWhiteSpace())
             {
-                path = ProductDataAccess.Path;
+                path = SiteDataAccess.Path;
             }
             return Db(db => new ConfigSnapshot
             {
                 Blob = db.GetCollection<BlobRecord>(BackupTb).FindAll().OrderByDescending(p => p.Id).FirstOrDefault(),
                 Cate = db.GetCollection<Category>(CategoryTb).FindAll().ToList(),
-                Server = db.GetCollection<Sim>(ServerTb).FindAll().ToList()
+                Server = db.GetCollection<SiteRecord>(ServerTb).FindAll().ToList()
             },
             path);
         }
 
-        internal bool Ubm(List<Category> updateCate, List<Category> addCate, List<Sim> updateServer, List<Sim> addServer, out string msg)
+        internal bool MergeBackup(List<Category> updateCate, List<Category> addCate, List<SiteRecord> updateServer, List<SiteRecord> addServer, out string msg)
         {
             // The out parameter cannot be assigned inside the lambda, so the message is passed
             // through this local.
@@ -230,7 +230,7 @@ namespace PelraVex.DataAccess
                     mg = Sx.Ln;
                     return false;
                 }
-                var cs = db.GetCollection<Sim>(ServerTb);
+                var cs = db.GetCollection<SiteRecord>(ServerTb);
                 if (updateServer != null && updateServer.Count > 0 && cs.Update(updateServer) != updateServer.Count)
                 {
                     mg = Sx.Ah;

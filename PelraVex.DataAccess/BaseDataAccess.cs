@@ -9,23 +9,23 @@ namespace PelraVex.DataAccess
     /// <summary>
     /// 基类
     /// </summary>
-    internal abstract class Bda
+    internal abstract class BaseDataAccess
     {
         /// <summary>
         /// 全局数据操作器
         /// </summary>
         /// <param name="p">数据文件路径名</param>
-        protected abstract LiteDatabase Glb(string p = null);
+        protected abstract LiteDatabase GetDatabase(string p = null);
 
         /// <summary>
         /// 数据库
         /// </summary>
         protected T Db<T>(Func<LiteDatabase, T> func, string path = null)
         {
-            // Each call opens a fresh database from Glb and disposes it on return, so func must
+            // Each call opens a fresh database from GetDatabase and disposes it on return, so func must
             // not hand back a lazy query or the collection itself; materialize results inside
             // func.
-            using (var db = this.Glb(path))
+            using (var db = this.GetDatabase(path))
             {
                 // The result is returned before the using block disposes the database, so any
                 // enumeration must already be complete here.
@@ -39,7 +39,7 @@ namespace PelraVex.DataAccess
         /// <param name="tb">集合名，相当数据表</param>
         protected List<T> GetList<T>(string tb) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 // ToList runs inside the using block; returning the bare FindAll enumerable would
                 // read from a disposed database.
@@ -54,7 +54,7 @@ namespace PelraVex.DataAccess
         /// <param name="m">被添加数据</param>
         protected bool Add<T>(string tb, T m) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 var col = db.GetCollection<T>(tb);
                 // The cast assumes the collection uses integer ids; the generated id is written
@@ -71,7 +71,7 @@ namespace PelraVex.DataAccess
         /// <param name="tb">集合名，相当数据表</param>
         protected int AddBulk<T>(string tb, List<T> list) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 // Returns how many documents were inserted; callers compare this against
                 // list.Count to detect a partial insert.
@@ -86,7 +86,7 @@ namespace PelraVex.DataAccess
         /// <param name="m">更新后的数据</param>
         protected bool Update<T>(string tb, T m) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 return db.GetCollection<T>(tb).Update(m);
             }
@@ -98,7 +98,7 @@ namespace PelraVex.DataAccess
         /// <param name="tb">集合名，相当数据表</param>
         protected int UpdateBulk<T>(string tb, List<T> list) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 // Returns the number of documents matched and updated; documents whose Id is not
                 // found are not counted.
@@ -113,7 +113,7 @@ namespace PelraVex.DataAccess
         /// <param name="id">数据记录的Id</param>
         protected bool Delete<T>(string tb, int id) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 return db.GetCollection<T>(tb).Delete(id);
             }
@@ -126,7 +126,7 @@ namespace PelraVex.DataAccess
         /// <param name="ids">被删除数据的Id集合</param>
         protected int DeleteMany<T>(string tb, List<int> ids) where T : IKeyed
         {
-            using (var db = Glb())
+            using (var db = GetDatabase())
             {
                 var col = db.GetCollection<T>(tb);
                 // Count tallies only ids that were actually deleted, so ids that are missing or

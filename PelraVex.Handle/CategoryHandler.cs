@@ -12,24 +12,24 @@ namespace PelraVex.Handle
     /// <summary>
     /// 站点操作
     /// </summary>
-    internal class ProductHandler
+    internal class CategoryHandler
     {
-        private static readonly ProductDataAccess Da = new ProductDataAccess();
+        private static readonly SiteDataAccess Da = new SiteDataAccess();
 
         /// <summary>
         /// 获取站点信息
         /// </summary>
-        internal List<Category> GetSortedProducts()
+        internal List<Category> GetSortedCategories()
         {
-            return Da.Gcl().OrderBy(p => p.Sort).ThenBy(p => p.Name).ToList();
+            return Da.GetCategories().OrderBy(p => p.Sort).ThenBy(p => p.Name).ToList();
         }
 
         /// <summary>
         /// 添加站点
         /// </summary>
-        internal bool TryAddProducts(List<string> names, int sort, out string msg)
+        internal bool TryAddCategories(List<string> names, int sort, out string msg)
         {
-            var datas = this.GetSortedProducts();
+            var datas = this.GetSortedCategories();
             //判断站点重复
             var nms = datas.Join(names, p => p.Name.ToLower(), p => p.ToLower(), (p, q) => q).ToList();
             if (nms.Count > 0)
@@ -71,7 +71,7 @@ namespace PelraVex.Handle
                 }
             }
             //保存到数据库
-            if (Da.Acy(lst))
+            if (Da.AddCategories(lst))
             {
                 msg = null;
                 return true;
@@ -83,17 +83,17 @@ namespace PelraVex.Handle
         /// <summary>
         /// 删除站点
         /// </summary>
-        internal bool DeleteProducts(List<int> ids)
+        internal bool DeleteCategories(List<int> ids)
         {
-            return Da.Dcy(ids);
+            return Da.DeleteCategories(ids);
         }
 
         /// <summary>
         /// 更改站点
         /// </summary>
-        internal bool TryUpdateProduct(Category m, out string msg)
+        internal bool TryUpdateCategory(Category m, out string msg)
         {
-            var datas = this.GetSortedProducts().Where(p => p.Guid != m.Guid).ToList();
+            var datas = this.GetSortedCategories().Where(p => p.Guid != m.Guid).ToList();
             //判断站点重复
             if (datas.Exists(p => p.Name.IsEquals(m.Name)))
             {
@@ -101,7 +101,7 @@ namespace PelraVex.Handle
                 return false;
             }
             //更新数据库
-            if (Da.Ucy(m))
+            if (Da.UpdateCategory(m))
             {
                 msg = null;
                 return true;

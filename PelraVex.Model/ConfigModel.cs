@@ -3,7 +3,7 @@ namespace PelraVex.Model
     /// <summary>
     /// Program settings, kept as the single record of the config data file.
     /// </summary>
-    internal class Cfm : IKeyed
+    internal class ConfigModel : IKeyed
     {
         public int Id { get; set; }
 

@@ -6,7 +6,7 @@ namespace PelraVex.Model
     /// Stored site record, matched to its category through CategoryId, which refers to
     /// Category.Guid.
     /// </summary>
-    internal class Sim : IKeyed
+    internal class SiteRecord : IKeyed
     {
         public int Id { get; set; }
 
