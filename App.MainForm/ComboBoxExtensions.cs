@@ -19,15 +19,15 @@ namespace App.MainForm
         internal static void AddOptionsToCombo(this ComboBox cb, bool includeAll, bool includeUngrouped, string defaultText = "默认")
         {
             List<Category> all = BizCate.GetSortedCategories();
-            Dictionary<string, string> dict = new Dictionary<string, string>() { { defaultText, AppConfig.C0.ToString() }
+            Dictionary<string, string> dict = new Dictionary<string, string>() { { defaultText, AppConfig.DefaultCategoryId.ToString() }
             };
             if (includeUngrouped)
             {
-                dict.Add("所有未分组", AppConfig.C2.ToString());
+                dict.Add("所有未分组", AppConfig.UngroupedCategoryId.ToString());
             }
             if (includeAll)
             {
-                dict.Add(AppConfig.Cn, AppConfig.C1.ToString());
+                dict.Add(AppConfig.Cn, AppConfig.AllCategoryId.ToString());
             }
 
             foreach (Category p in all)
@@ -38,9 +38,9 @@ namespace App.MainForm
                 }
             }
             // BindDictionary selects "0" first. The next line then overrides that with
-            // AppConfig.C0.
+            // AppConfig.DefaultCategoryId.
             cb.BindDictionary(dict);
-            cb.SelectedValue = AppConfig.C0.ToString();
+            cb.SelectedValue = AppConfig.DefaultCategoryId.ToString();
         }
 
         internal static void SetStatusItems(this ComboBox cb)
@@ -57,7 +57,7 @@ namespace App.MainForm
         /// The values are strategy codes read by the restore handler. "1" has no dedicated branch
         /// there.
         /// </summary>
-        internal static void Set1(this ComboBox cb)
+        internal static void SetRestoreStrategies(this ComboBox cb)
         {
             var dict = new Dictionary<string, string>() { { "请选择", "0" },
                                                           { "遇到网站重名冲突时：终止并回滚数据", "1" },

@@ -8,10 +8,9 @@ namespace App.MainForm
         /// <summary>
         /// Decodes the string form of e.Argument. A null Argument throws.
         /// </summary>
-        internal static string ToStirng(this DoWorkEventArgs e)
+        internal static string ToArgumentString(this DoWorkEventArgs e)
         {
-            string str = new ArgumentDecoder().A(e.Argument.ToString());
-            return str;
+            return new ArgumentDecoder().Decode(e.Argument.ToString());
         }
     }
 }

@@ -54,9 +54,9 @@ namespace App.MainForm
                     return flag;
                 }
 
-                // A failure from Asr is only logged. The expiry file and the process start still
+                // A failure from CreateSite is only logged. The expiry file and the process start still
                 // happen.
-                if (!new SiteService().CreateSite(ver, dir, expireDay, "", AppConfig.C1, out err))
+                if (!new SiteService().CreateSite(ver, dir, expireDay, "", AppConfig.AllCategoryId, out err))
                 {
                     Logger.Log(Strings.Id + err);
                 }

@@ -29,7 +29,7 @@ namespace App.MainForm
             self.btnSelDir.Click += (s, e) =>
             {
                 // Fills tbxDir from a picker. Backups are written to the folder shown in tbxDir.
-                FormHelper.Sfr(self.tbxDir);
+                FormHelper.SelectFolder(self.tbxDir);
             };
             // Returning here leaves btnBak, btnSelFile and btnBack without handlers and cbxList
             // unfilled, so those controls do nothing.
@@ -77,7 +77,7 @@ namespace App.MainForm
                 bgw.DoWork += (s, e) =>
                 {
                     string text, file;
-                    if (!FormHelper.Bu(dir, out text, out file))
+                    if (!FormHelper.BackupSites(dir, out text, out file))
                     {
                         bgw.ReportProgress(10, text);
                         return;
@@ -112,18 +112,18 @@ namespace App.MainForm
             //选择文件
             self.btnSelFile.Click += (s, e) =>
             {
-                FormHelper.Sfe(self.tbxFile, self.tbxDir.Text, Strings.Ur, Strings.Wx, null);
+                FormHelper.SelectFile(self.tbxFile, self.tbxDir.Text, Strings.Ur, Strings.Wx, null);
             };
             // Fills cbxList with the conflict strategies 0 to 4. The value 0 means nothing has
             // been chosen yet.
-            ComboBoxExtensions.Set1(self.cbxList);
+            ComboBoxExtensions.SetRestoreStrategies(self.cbxList);
             self.btnBack.Click += (s, e) =>
             {
                 self.tbxMsg.Text = "";
                 string file = self.tbxFile.Text.Trim();
-                // Crb validates the backup file path. On failure, err holds the text shown to the
+                // CheckRestoreFile validates the backup file path. On failure, err holds the text shown to the
                 // user.
-                if (!FormHelper.Crb(file, out string err))
+                if (!FormHelper.CheckRestoreFile(file, out string err))
                 {
                     FormHelper.Message(self.ParentForm, err, 1000);
                     self.tbxFile.Focus();
@@ -161,17 +161,16 @@ namespace App.MainForm
             bgw.DoWork += (s, e) =>
             {
                 var param = (BlobPart)e.Argument;
-                var thd = new SiteService();
-                var banx = thd.LoadArchiveModel(param.Text, out string err);
-                // A null banx or a null BlobRecord both end up in the err branch.
-                var model = banx?.Blob;
+                var snapshot = new SiteService().LoadArchiveModel(param.Text, out string err);
+                // A null snapshot or a null BlobRecord both end up in the err branch.
+                var model = snapshot?.Blob;
                 if (model == null)
                 {
                     bgw.ReportProgress(20, err);
                     return;
                 }
 
-                // A and B are compressed blocks that are decompressed further down. An empty block
+                // Header and Body are compressed blocks that are decompressed further down. An empty block
                 // means the backup cannot be used.
                 if (model.Header == null || model.Header.Length == 0 || model.Body == null || model.Body.Length == 0)
                 {
@@ -179,15 +178,15 @@ namespace App.MainForm
                     return;
                 }
 
-                // Calls Bms.Rcg with the given value. A failure is logged and reported, and the
+                // Calls BackupManager.RestoreBackup with the given value. A failure is logged and reported, and the
                 // worker carries on.
                 Action<string> pathBack = str =>
                 {
                     bgw.ReportProgress(15, Strings.Qq);
-                    if (!Bms.Rcg(str, out string rcgErr))
+                    if (!BackupManager.RestoreBackup(str, out string restoreErr))
                     {
-                        bgw.ReportProgress(10, rcgErr);
-                        Logger.Log(rcgErr);
+                        bgw.ReportProgress(10, restoreErr);
+                        Logger.Log(restoreErr);
                     }
 
                     bgw.ReportProgress(10, Strings.Lj);
@@ -198,13 +197,13 @@ namespace App.MainForm
                 if (param.Number == 4)
                 {
                     bgw.ReportProgress(10, Strings.Pw);
-                    // default1 comes from Bcg. Every later failure in this branch passes it to
+                    // safetyBackup comes from CreateBackup. Every later failure in this branch passes it to
                     // pathBack.
-                    if (!Bms.Bcg(out string default1, out err))
+                    if (!BackupManager.CreateBackup(out string safetyBackup, out err))
                     {
                         bgw.ReportProgress(20, err);
                         bgw.ReportProgress(10, Strings.Ax);
-                        pathBack(default1);
+                        pathBack(safetyBackup);
                         return;
                     }
 
@@ -214,7 +213,7 @@ namespace App.MainForm
                         //还原失败
                         bgw.ReportProgress(20, err);
                         bgw.ReportProgress(10, Strings.Ub);
-                        pathBack(default1);
+                        pathBack(safetyBackup);
                         return;
                     }
 
@@ -226,13 +225,13 @@ namespace App.MainForm
                     {
                         string tempDir = string.Format(Strings.Th, EnvironmentHelper.GetSystemDir(), model.FileName);
                         bgw.ReportProgress(10, Strings.Qc);
-                        // A Dbu failure here is only logged. The restore goes on regardless.
-                        if (!Bms.Dbu(model.FileName, out err))
+                        // A DeleteBackup failure here is only logged. The restore goes on regardless.
+                        if (!BackupManager.DeleteBackup(model.FileName, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ip);
-                            Logger.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + safetyBackup);
                         }
-                        TempCleaner.Wow();
+                        Wow64Redirection.Disable();
                         bgw.ReportProgress(10, Strings.Rm);
                         // The result is captured before the temp file is deleted, so the archive
                         // is removed whether or not extraction worked.
@@ -242,7 +241,7 @@ namespace App.MainForm
                         {
                             bgw.ReportProgress(10, err);
                             bgw.ReportProgress(10, Strings.Yc);
-                            pathBack(default1);
+                            pathBack(safetyBackup);
                             return;
                         }
 
@@ -251,7 +250,7 @@ namespace App.MainForm
                         if (!System.IO.Directory.Exists(tempDir))
                         {
                             bgw.ReportProgress(10, Strings.Bp);
-                            pathBack(default1);
+                            pathBack(safetyBackup);
                             return;
                         }
 
@@ -259,19 +258,19 @@ namespace App.MainForm
                         pathBack(model.FileName);
                         bgw.ReportProgress(10, Strings.Md);
                         bgw.ReportProgress(10, Strings.Kb);
-                        if (!Bms.Dbu(default1, out err))
+                        if (!BackupManager.DeleteBackup(safetyBackup, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ss);
-                            Logger.Log(err + ":" + default1);
+                            Logger.Log(err + ":" + safetyBackup);
                         }
-                        if (!Bms.Dbu(model.FileName, out err))
+                        if (!BackupManager.DeleteBackup(model.FileName, out err))
                         {
                             bgw.ReportProgress(10, Strings.Gx);
                             Logger.Log(err + ":" + model.FileName);
                         }
                         // Sends 90 with no payload, so the UI shows the generic success text
                         // instead of counts.
-                        if (new SiteService().ApplyPackageUpdate(param, banx, out err))
+                        if (new SiteService().ApplyPackageUpdate(param, snapshot, out err))
                         {
                             bgw.ReportProgress(90);
                         }
@@ -287,7 +286,7 @@ namespace App.MainForm
                 // strategy 3 rewrite these before import.
                 var h = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Header));
                 var i = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Body));
-                // Strategy 2 skips clashes: Rbn and Rsb get the existing pool and site names and
+                // Strategy 2 skips clashes: RenamePools and RenameSites get the existing pool and site names and
                 // return the lists they changed, which are reported.
                 if (param.Number == 2)
                 {
@@ -295,12 +294,12 @@ namespace App.MainForm
                     using ServerManager sm = new ServerManager();
                     List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
                     List<string> appPools2;
-                    h = Bms.Rbn(h, appPools, out appPools2);
+                    h = BackupManager.RenamePools(h, appPools, out appPools2);
                     bgw.ReportProgress(10, string.Format(Strings.Lg, string.Join("、", appPools2)));
                     //网站
                     List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
                     List<string> sites2;
-                    i = Bms.Rsb(i, sites, out sites2);
+                    i = BackupManager.RenameSites(i, sites, out sites2);
                     bgw.ReportProgress(10, string.Format(Strings.Mx, string.Join("、", sites2)));
                 }
                 else if (param.Number == 3)
@@ -308,14 +307,14 @@ namespace App.MainForm
                     //覆盖现有的冲突
                     using ServerManager sm = new ServerManager();
                     List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
-                    List<string> addSites = Bms.Gs(i);
+                    List<string> addSites = BackupManager.GetSiteNames(i);
                     //取出与现有重复的网站
                     var adds = sites.Join(addSites, p => p.ToLower(), p => p.ToLower(), (p, q) => p).ToList();
                     if (new SiteService().DeleteSites(adds, out string err2, false))
                     {
                         //应用程序池
                         List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
-                        h = Bms.Rbn(h, appPools, out List<string> appPools2);
+                        h = BackupManager.RenamePools(h, appPools, out List<string> appPools2);
                         bgw.ReportProgress(10, string.Format(Strings.Wc, string.Join("、", appPools2)));
                     }
                     else
@@ -327,13 +326,13 @@ namespace App.MainForm
                 }
 
                 //导入的应用程序池数,导入的网站数
-                int c = Bms.Gpc(h).Count, d = Bms.Gsc(i).Count;
+                int c = BackupManager.GetPools(h).Count, d = BackupManager.GetSites(i).Count;
                 if (c > 0 || d > 0)
                 {
                     Action<string> action = n =>
                     {
                         bgw.ReportProgress(10, Strings.Kb);
-                        if (!Bms.Dbu(n, out err))
+                        if (!BackupManager.DeleteBackup(n, out err))
                         {
                             bgw.ReportProgress(10, Strings.Ss);
                             Logger.Log(err + ":" + n);
@@ -344,23 +343,23 @@ namespace App.MainForm
                         bgw.ReportProgress(10, p);
                     };
                     // On failure, text still goes to pathBack and to action, so cleanup uses
-                    // whatever value Sbd returned.
-                    if (!Bms.Sbd(h, i, out string sbdErr, action2, out string text))
+                    // whatever value AddPoolsAndSites returned.
+                    if (!BackupManager.AddPoolsAndSites(h, i, out string addErr, action2, out string text))
                     {
                         //还原失败,清空IIS工作目录
-                        bgw.ReportProgress(20, sbdErr);
+                        bgw.ReportProgress(20, addErr);
                         pathBack(text);
                         action(text);
                         bgw.ReportProgress(10, Strings.Ki);
                         return;
                     }
 
-                    // action is run on success as well, with the text returned by Sbd.
+                    // action is run on success as well, with the text returned by AddPoolsAndSites.
                     action(text);
                 }
 
                 //保存数据库
-                if (new SiteService().ApplyPackageUpdate(param, banx, out string err3))
+                if (new SiteService().ApplyPackageUpdate(param, snapshot, out string err3))
                 {
                     // Sends 90 with the pool count c as Key and the site count d as Value.
                     bgw.ReportProgress(90, new KeyValue<int, int>() { Key = c, Value = d });

@@ -14,18 +14,18 @@ namespace App.MainForm
 {
     class MainFormStartup
     {
-        static string LoadingV1V0
+        static string LoadingTitle
         {
             get
             {
                 return string.Format(Strings.My, AppConfig.R);
             }
         }
-        static string LoadingV1V1
+        static string DebugTitle
         {
             get
             {
-                return string.Format(Strings.Hm, LoadingV1V0);
+                return string.Format(Strings.Hm, LoadingTitle);
             }
         }
         /// <summary>
@@ -34,17 +34,17 @@ namespace App.MainForm
         /// </summary>
         internal static void RunStartup(MainWindow self)
         {
-            Bootstrapper dih = new Bootstrapper();
+            new Bootstrapper();
 
-            var V1V0 = LoadingV1(self);
+            var password = StartLoading(self);
 
-            LoadStoredSetting(V1V0);
+            LoadStoredSetting(password);
         }
         /// <summary>
-        /// LoadingV1==进度条
+        /// 进度条
         /// </summary>
         /// <param name="self"></param>
-        static string LoadingV1(MainWindow self)
+        static string StartLoading(MainWindow self)
         {
             BackgroundWorker bw = new BackgroundWorker()
             {
@@ -72,8 +72,7 @@ namespace App.MainForm
                     bw.ReportProgress(80, cv1);
                 }
 
-                e.Result = (object)b1;
-                return;
+                e.Result = b1;
 
 
             });
@@ -83,25 +82,25 @@ namespace App.MainForm
             {
                 if (e.ProgressPercentage == 10)
                 {
-                    self.Text = LoadingV1V0;
+                    self.Text = LoadingTitle;
                 }
 
                 if (e.ProgressPercentage == 90)
                 {
-                    self.Text = LoadingV1V1;
+                    self.Text = DebugTitle;
                 }
 
                 if (e.ProgressPercentage == 80)
                 {
-                    FormHelper.Of(self, new ProgressForm(true));
+                    FormHelper.ShowInside(self, new ProgressForm(true));
                 }
             });
 
             bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((object s, RunWorkerCompletedEventArgs e) =>
             {
                 // An error or a null result selects style 1; any result, true or false, selects 2.
-                int V1V2 = e.Error != null || e.Result == null ? 1 : 2;
-                Notifier.B(Strings.Kf, Strings.Im, Strings.Nq, V1V2);
+                int style = e.Error != null || e.Result == null ? 1 : 2;
+                Notifier.Show(Strings.Kf, Strings.Im, Strings.Nq, style);
             });
 
             bw.RunWorkerAsync();

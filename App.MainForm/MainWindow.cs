@@ -50,7 +50,7 @@ namespace App.MainForm
             Add(bar, "移动到分类", MoveSites);
             Add(bar, "分类", Categories);
             Add(bar, "设置", Settings);
-            Add(bar, "备份/还原", () => FormHelper.Of(this, new ImportForm()));
+            Add(bar, "备份/还原", () => FormHelper.ShowInside(this, new ImportForm()));
             Add(bar, "激活", ActivateCode);
             Add(bar, "卡密", CardKey);
             Column(new DataGridViewCheckBoxColumn(), nameof(SiteGridItem.SelectItem), "", 30);
@@ -125,7 +125,7 @@ namespace App.MainForm
         void Filters()
         {
             cbxCate.AddOptionsToCombo(true, true);
-            cbxCate.SelectedValue = AppConfig.C1.ToString();
+            cbxCate.SelectedValue = AppConfig.AllCategoryId.ToString();
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace App.MainForm
             var status = cbxStatus.SelectedValue?.ToString();
             cbxAll.Checked = false;
             grid.DataSource = items
-                .Where(i => cate == null || cate == AppConfig.C1.ToString()
-                    || (cate == AppConfig.C2.ToString() ? !categories.Exists(c => c.Guid == i.CategoryId) : i.CategoryId.ToString() == cate))
+                .Where(i => cate == null || cate == AppConfig.AllCategoryId.ToString()
+                    || (cate == AppConfig.UngroupedCategoryId.ToString() ? !categories.Exists(c => c.Guid == i.CategoryId) : i.CategoryId.ToString() == cate))
                 .Where(i => status == "1" ? i.Server.Site.State == ObjectState.Started : status != "2" || i.Server.Site.State != ObjectState.Started)
                 .ToList();
             var rect = grid.GetCellDisplayRectangle(0, -1, true);
@@ -248,7 +248,7 @@ namespace App.MainForm
             var name = new TextBox { Width = 200 };
             var dir = new TextBox { Width = 200 };
             var pick = new Button { Text = "...", AutoSize = true };
-            pick.Click += (s, e) => FormHelper.Sfr(dir);
+            pick.Click += (s, e) => FormHelper.SelectFolder(dir);
             var folder = new FlowLayoutPanel { AutoSize = true, WrapContents = false };
             folder.Controls.AddRange(new Control[] { dir, pick });
             var port = new NumericUpDown { Minimum = 1, Maximum = 65535, Value = 80 };

@@ -12,7 +12,7 @@ namespace App.MainForm
         /// <summary>
         /// Shows the title and texts for three seconds: style 1 as a warning, any other as a notice.
         /// </summary>
-        internal static void B(string title, string text1, string text2, int style)
+        internal static void Show(string title, string text1, string text2, int style)
         {
             var text = title + "\r\n" + text1 + "\r\n" + text2;
             if (style == 1)

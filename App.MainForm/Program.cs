@@ -30,7 +30,7 @@ namespace App.MainForm
             var done = new ManualResetEvent(false);
             var ok = false;
             var bw = new BackgroundWorker();
-            bw.DoWork += (s, e) => e.Result = ExportRunner.RunExport(e.ToStirng());
+            bw.DoWork += (s, e) => e.Result = ExportRunner.RunExport(e.ToArgumentString());
             bw.RunWorkerCompleted += (s, e) =>
             {
                 if (e.Error != null)

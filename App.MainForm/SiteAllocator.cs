@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
-using System.Data;
 using System.Linq;
 using Microsoft.Web.Administration;
-using PelraVex.Model;
 using PelraVex.Common;
 using DwrUtility;
 
@@ -14,76 +11,67 @@ namespace App.MainForm
     class SiteAllocator
     {
         /// <summary>
-        /// Returns true with nm and pot set and msg null, or false with msg holding the exception
+        /// Returns true with name and port set and msg null, or false with msg holding the exception
         /// text.
         /// </summary>
-        internal static bool TryAllocateSite(string pre, out string nm, out int pot, out string msg)
+        internal static bool TryAllocateSite(string prefix, out string name, out int port, out string msg)
         {
-            nm = null;
-            pot = 0;
+            name = null;
+            port = 0;
             msg = null;
 
             try
             {
-            using Microsoft.Web.Administration.ServerManager sm = new ServerManager();
-                List<int> li = new List<int>();
-                List<String> lw = new List<string>();
+                using var sm = new ServerManager();
+                List<int> ports = new List<int>();
+                List<string> names = new List<string>();
 
-
-            SiteCollection sc = sm.Sites;
-            if (sc != null)
-            {
-                if (sc.Count > 0)
+                SiteCollection sites = sm.Sites;
+                if (sites != null)
                 {
-                    var lx = sc.Select((p) => p.Name).ToList();
-                    lw.AddRange(lx);
-
-                    foreach (Microsoft.Web.Administration.Site a in sc)
+                    if (sites.Count > 0)
                     {
-                        if (a.Bindings != null)
-                        {
-                            foreach (Microsoft.Web.Administration.Binding b in a.Bindings)
-                            {
-                                if (b.EndPoint != null)
-                                {
-                                    li.Add(b.EndPoint.Port);
-                                }
+                        names.AddRange(sites.Select(p => p.Name));
 
+                        foreach (var site in sites)
+                        {
+                            if (site.Bindings != null)
+                            {
+                                foreach (var binding in site.Bindings)
+                                {
+                                    if (binding.EndPoint != null)
+                                    {
+                                        ports.Add(binding.EndPoint.Port);
+                                    }
+                                }
                             }
                         }
-
-
                     }
-
                 }
+
+                string newName;
+                int count = 0;
+                // The counter starts at 1 and rises until the formatted name matches no existing site.
+                // If the names for 1 and 2 exist, 3 is used.
+                do
+                {
+                    count++;
+                    newName = string.Format(AppStrings.Gh, prefix, count);
+                } while (names.Exists(p => p.IsEquals(newName)));
+
+                // Picks the lowest port from 10001 not bound by any site. If 10001 and 10002 are
+                // bound, 10003 is used. Only site bindings are checked.
+                int newPort = 10001;
+                while (ports.Exists(p => p == newPort))
+                {
+                    newPort++;
+                }
+
+                name = newName;
+                port = newPort;
+
+                return true;
             }
-
-
-            string newPre;
-            int count = 0;
-            // The counter starts at 1 and rises until the formatted name matches no existing site.
-            // If the names for 1 and 2 exist, 3 is used.
-            do
-            {
-                count++;
-                newPre = string.Format(AppStrings.Gh, pre, count);
-
-            } while (lw.Exists((string p) => p.IsEquals(newPre)));
-
-            // Picks the lowest port from 10001 not bound by any site. If 10001 and 10002 are
-            // bound, 10003 is used. Only site bindings are checked.
-            int newPort = 10001;
-            while (li.Exists((int p) => p == newPort))
-            {
-                newPort++;
-            }
-
-
-            nm = newPre;
-            pot = newPort;
-
-            return true;
-        }
             catch (Exception ev)
             {
                 msg = ev.ToString();

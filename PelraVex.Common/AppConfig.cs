@@ -42,17 +42,17 @@ namespace PelraVex.Common
         /// <summary>
         /// The default choice; sites without a category carry it.
         /// </summary>
-        internal static Guid C0 { get; } = Guid.Empty;
+        internal static Guid DefaultCategoryId { get; } = Guid.Empty;
 
         /// <summary>
         /// The "all" choice, also the category of a quick-created site.
         /// </summary>
-        internal static Guid C1 { get; } = new Guid("00000000-0000-0000-0000-000000000001");
+        internal static Guid AllCategoryId { get; } = new Guid("00000000-0000-0000-0000-000000000001");
 
         /// <summary>
         /// The "ungrouped" choice.
         /// </summary>
-        internal static Guid C2 { get; } = new Guid("00000000-0000-0000-0000-000000000002");
+        internal static Guid UngroupedCategoryId { get; } = new Guid("00000000-0000-0000-0000-000000000002");
 
         internal static string Cn => nameof(Cn);
     }

@@ -41,7 +41,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Picks a folder into the text box.
         /// </summary>
-        internal static void Sfr(TextBox tbx)
+        internal static void SelectFolder(TextBox tbx)
         {
             using (var dialog = new FolderBrowserDialog { SelectedPath = tbx.Text })
             {
@@ -55,7 +55,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Picks a file into the text box.
         /// </summary>
-        internal static void Sfe(TextBox tbx, string dir, string title, string filter, string fileName)
+        internal static void SelectFile(TextBox tbx, string dir, string title, string filter, string fileName)
         {
             using (var dialog = new OpenFileDialog { InitialDirectory = dir, Title = title, Filter = filter, FileName = fileName })
             {
@@ -69,7 +69,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Opens a form over another, inside it.
         /// </summary>
-        internal static void Of(Form owner, Form form)
+        internal static void ShowInside(Form owner, Form form)
         {
             form.TopLevel = false;
             owner.Controls.Add(form);
@@ -82,17 +82,17 @@ namespace PelraVex.Common
         /// Backs up the sites: the IIS pools and sites as XML and an IIS configuration backup go into
         /// the data file, which is then copied into dir as file.
         /// </summary>
-        internal static bool Bu(string dir, out string error, out string file)
+        internal static bool BackupSites(string dir, out string error, out string file)
         {
             file = null;
-            if (!Bms.Bcg(out var name, out error))
+            if (!BackupManager.CreateBackup(out var name, out error))
             {
                 return false;
             }
             var zip = Path.Combine(Path.GetTempPath(), name);
             try
             {
-                if (!ZipHelper.Compression(Bms.BackupDir(name), zip, out error))
+                if (!ZipHelper.Compression(BackupManager.BackupDir(name), zip, out error))
                 {
                     return false;
                 }
@@ -101,8 +101,8 @@ namespace PelraVex.Common
                 {
                     Guid = Guid.NewGuid(),
                     CreatedAt = DateTime.Now,
-                    Header = CompressHelper.Compress(Encoding.UTF8.GetBytes(Bms.Pools(sm))),
-                    Body = CompressHelper.Compress(Encoding.UTF8.GetBytes(Bms.Sites(sm))),
+                    Header = CompressHelper.Compress(Encoding.UTF8.GetBytes(BackupManager.Pools(sm))),
+                    Body = CompressHelper.Compress(Encoding.UTF8.GetBytes(BackupManager.Sites(sm))),
                     ContentType = "application/zip",
                     FileName = name,
                     Checksum = File.ReadAllBytes(zip)
@@ -129,14 +129,14 @@ namespace PelraVex.Common
             finally
             {
                 FileHelper.DeleteFile(zip, true);
-                Bms.Dbu(name, out _);
+                BackupManager.DeleteBackup(name, out _);
             }
         }
 
         /// <summary>
         /// Checks the file chosen for a restore.
         /// </summary>
-        internal static bool Crb(string file, out string error)
+        internal static bool CheckRestoreFile(string file, out string error)
         {
             error = file.IsWhiteSpace() || !File.Exists(file) ? Strings.Ur : null;
             return error == null;

@@ -38,13 +38,13 @@ namespace PelraVex.Common
     /// <summary>
     /// Temporary work before a restore.
     /// </summary>
-    internal static class TempCleaner
+    internal static class Wow64Redirection
     {
         /// <summary>
         /// Turns off WOW64 file-system redirection where Windows applies it: a 32-bit process on a
         /// 64-bit system.
         /// </summary>
-        internal static void Wow()
+        internal static void Disable()
         {
             if (System.Environment.OSVersion.Platform == System.PlatformID.Win32NT && System.Environment.Is64BitOperatingSystem && !System.Environment.Is64BitProcess)
             {

@@ -54,9 +54,9 @@ namespace PelraVex.Handle
         /// <summary>
         /// The argument without surrounding blanks and quotes.
         /// </summary>
-        internal string A(string a)
+        internal string Decode(string argument)
         {
-            return a.Trim().Trim('"');
+            return argument.Trim().Trim('"');
         }
     }
 }

@@ -59,7 +59,7 @@ namespace PelraVex.Tests
         public void BackupThenRestoreBringsBackPoolsSitesCategoriesAndRecords(int strategy)
         {
             var cate = Sites();
-            Assert.True(FormHelper.Bu(Folder("backup"), out var err, out var file), err);
+            Assert.True(FormHelper.BackupSites(Folder("backup"), out var err, out var file), err);
             Assert.True(sites.ClearAllSites(out _));
             File.Delete(AppConfig.GetDataPath);
             Restore(strategy, file);
@@ -76,7 +76,7 @@ namespace PelraVex.Tests
         public void RestoreOverwritesOrRenamesClashingSites()
         {
             Sites();
-            Assert.True(FormHelper.Bu(Folder("backup"), out var err, out var file), err);
+            Assert.True(FormHelper.BackupSites(Folder("backup"), out var err, out var file), err);
             Assert.True(sites.UpdateSiteSettings(new SiteRecord { SiteName = "one", Remark = "changed" }));
             Restore(3, file);
             Assert.Equal(new[] { "one" }, new ServerManager().Sites.Select(p => p.Name));
@@ -87,15 +87,15 @@ namespace PelraVex.Tests
         }
 
         [Fact]
-        public void BmsRenamesClashingPoolsAndSites()
+        public void BackupManagerRenamesClashingPoolsAndSites()
         {
             var pools = new XElement("applicationPools", new XElement("add", new XAttribute("name", "a")), new XElement("add", new XAttribute("name", "b"))).ToString();
-            var renamedPools = XElement.Parse(Bms.Rbn(pools, new List<string> { "A", string.Format(AppStrings.Gh, "a", 1) }, out var changed));
+            var renamedPools = XElement.Parse(BackupManager.RenamePools(pools, new List<string> { "A", string.Format(AppStrings.Gh, "a", 1) }, out var changed));
             var expected = string.Format(AppStrings.Gh, "a", 2);
             Assert.Equal(new[] { expected, "b" }, renamedPools.Elements().Select(p => (string)p.Attribute("name")));
             Assert.Equal(new[] { expected }, changed);
             var siteXml = new XElement("sites", new XElement("site", new XAttribute("name", "s"))).ToString();
-            Assert.Equal(new[] { "s" }, Bms.Gs(Bms.Rsb(siteXml, new List<string> { "t" }, out changed)));
+            Assert.Equal(new[] { "s" }, BackupManager.GetSiteNames(BackupManager.RenameSites(siteXml, new List<string> { "t" }, out changed)));
             Assert.Empty(changed);
         }
 
@@ -106,7 +106,7 @@ namespace PelraVex.Tests
             File.WriteAllText(file, new string('x', 20000));
             Assert.Null(sites.LoadArchiveModel(file, out var msg));
             Assert.StartsWith(string.Format(AppStrings.Yw, ""), msg);
-            Assert.False(FormHelper.Crb(Path.Combine(Root, "missing"), out msg));
+            Assert.False(FormHelper.CheckRestoreFile(Path.Combine(Root, "missing"), out msg));
             Assert.Equal(Strings.Ur, msg);
         }
 

@@ -36,7 +36,7 @@ namespace PelraVex.Tests
         {
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             GlobalState.PendingTask = Task.FromException(new IOException());
-            typeof(MainFormStartup).GetMethod("LoadingV1", BindingFlags.NonPublic | BindingFlags.Static)
+            typeof(MainFormStartup).GetMethod("StartLoading", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { new MainWindow() });
             Func<bool> shown = () => System.Windows.Forms.Application.OpenForms.Cast<Form>()
                 .Any(f => f.Controls.Count > 0 && f.Controls[0].Text.StartsWith(Strings.Kf));

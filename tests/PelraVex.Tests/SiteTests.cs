@@ -26,7 +26,7 @@ namespace PelraVex.Tests
 
         string Create(string name, int port)
         {
-            Assert.True(sites.CreateSite(name, Folder(name), port, "v4.0", AppConfig.C0, out var msg), msg);
+            Assert.True(sites.CreateSite(name, Folder(name), port, "v4.0", AppConfig.DefaultCategoryId, out var msg), msg);
             return name;
         }
 
@@ -59,7 +59,7 @@ namespace PelraVex.Tests
         {
             Settings(true);
             Create("one", 10001);
-            Assert.False(sites.CreateSite("ONE", Folder("two"), 10002, "", AppConfig.C0, out var msg));
+            Assert.False(sites.CreateSite("ONE", Folder("two"), 10002, "", AppConfig.DefaultCategoryId, out var msg));
             Assert.Equal(AppStrings.Ji, msg);
             sites.AddMimeType("one", AppStrings.Ti, AppStrings.Dg);
             var mimes = new ServerManager().GetWebConfiguration("one").GetSection(AppStrings.Lp).GetCollection().ToList();
@@ -108,7 +108,7 @@ namespace PelraVex.Tests
             Assert.True(sites.UpdateSiteSettings(new SiteRecord { Guid = Guid.NewGuid(), SiteName = "one", CategoryId = cate, NameRemark = "n", ProxyUrls = "p", Remark = "r" }));
             var one = sites.GetSiteList().Single();
             Assert.Equal(new[] { "n", "p", "r" }, new[] { one.NameRemark, one.ProxyUrls, one.Remark });
-            Assert.Equal(AppConfig.C0, one.CategoryId);
+            Assert.Equal(AppConfig.DefaultCategoryId, one.CategoryId);
             Assert.Equal("r1", new PelraVex.DataAccess.SiteDataAccess().GetSite("new").Remark);
         }
 

@@ -12,7 +12,7 @@ namespace PelraVex.Common
     /// IIS configuration backups, kept in IIS's own backup folders under the system folder, and the
     /// pools and sites of a site backup as XML.
     /// </summary>
-    internal static class Bms
+    internal static class BackupManager
     {
         private static string ConfigFile => Path.Combine(EnvironmentHelper.GetSystemDir(), "inetsrv", "config", "applicationHost.config");
 
@@ -26,7 +26,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Makes a configuration backup named by the time.
         /// </summary>
-        internal static bool Bcg(out string name, out string err)
+        internal static bool CreateBackup(out string name, out string err)
         {
             name = DateTime.Now.ToString("yyyyMMddHHmmssfff");
             try
@@ -49,7 +49,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Restores a configuration backup.
         /// </summary>
-        internal static bool Rcg(string name, out string err)
+        internal static bool RestoreBackup(string name, out string err)
         {
             try
             {
@@ -79,7 +79,7 @@ namespace PelraVex.Common
         /// <summary>
         /// Deletes a configuration backup; one that is not there counts as deleted.
         /// </summary>
-        internal static bool Dbu(string name, out string err)
+        internal static bool DeleteBackup(string name, out string err)
         {
             try
             {
@@ -127,27 +127,27 @@ namespace PelraVex.Common
         /// <summary>
         /// The pools in a backup's XML.
         /// </summary>
-        internal static List<XElement> Gpc(string xml) => XElement.Parse(xml).Elements("add").ToList();
+        internal static List<XElement> GetPools(string xml) => XElement.Parse(xml).Elements("add").ToList();
 
         /// <summary>
         /// The sites in a backup's XML.
         /// </summary>
-        internal static List<XElement> Gsc(string xml) => XElement.Parse(xml).Elements("site").ToList();
+        internal static List<XElement> GetSites(string xml) => XElement.Parse(xml).Elements("site").ToList();
 
         /// <summary>
         /// The site names in a backup's XML.
         /// </summary>
-        internal static List<string> Gs(string xml) => Gsc(xml).Select(p => (string)p.Attribute("name")).ToList();
+        internal static List<string> GetSiteNames(string xml) => GetSites(xml).Select(p => (string)p.Attribute("name")).ToList();
 
         /// <summary>
         /// Renames the pools whose names clash with existing ones; renamed holds their new names.
         /// </summary>
-        internal static string Rbn(string xml, List<string> existing, out List<string> renamed) => Rename(xml, "add", existing, out renamed);
+        internal static string RenamePools(string xml, List<string> existing, out List<string> renamed) => Rename(xml, "add", existing, out renamed);
 
         /// <summary>
         /// Renames the sites whose names clash with existing ones; renamed holds their new names.
         /// </summary>
-        internal static string Rsb(string xml, List<string> existing, out List<string> renamed) => Rename(xml, "site", existing, out renamed);
+        internal static string RenameSites(string xml, List<string> existing, out List<string> renamed) => Rename(xml, "site", existing, out renamed);
 
         private static string Rename(string xml, string element, List<string> existing, out List<string> renamed)
         {
@@ -174,23 +174,23 @@ namespace PelraVex.Common
         /// Makes a safety backup (its name in backupName), then adds the pools and sites to IIS,
         /// reporting each name; a pool that exists is kept. Nothing is committed on a failure.
         /// </summary>
-        internal static bool Sbd(string pools, string sites, out string err, Action<string> report, out string backupName)
+        internal static bool AddPoolsAndSites(string pools, string sites, out string err, Action<string> report, out string backupName)
         {
-            if (!Bcg(out backupName, out err))
+            if (!CreateBackup(out backupName, out err))
             {
                 return false;
             }
             try
             {
                 using var sm = new ServerManager();
-                foreach (var p in Gpc(pools).Where(p => sm.ApplicationPools[(string)p.Attribute("name")] == null))
+                foreach (var p in GetPools(pools).Where(p => sm.ApplicationPools[(string)p.Attribute("name")] == null))
                 {
                     var pool = sm.ApplicationPools.Add((string)p.Attribute("name"));
                     pool.ManagedRuntimeVersion = (string)p.Attribute("managedRuntimeVersion");
                     pool.ManagedPipelineMode = (ManagedPipelineMode)Enum.Parse(typeof(ManagedPipelineMode), (string)p.Attribute("managedPipelineMode"));
                     report(pool.Name);
                 }
-                foreach (var s in Gsc(sites))
+                foreach (var s in GetSites(sites))
                 {
                     var apps = s.Elements("application").ToList();
                     var bindings = s.Elements("binding").ToList();
