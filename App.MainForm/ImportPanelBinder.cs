@@ -180,7 +180,7 @@ namespace App.MainForm
 
                 // Calls BackupManager.RestoreBackup with the given value. A failure is logged and reported, and the
                 // worker carries on.
-                Action<string> pathBack = str =>
+                Action<string> rollBack = str =>
                 {
                     bgw.ReportProgress(15, Strings.Qq);
                     if (!BackupManager.RestoreBackup(str, out string restoreErr))
@@ -198,12 +198,12 @@ namespace App.MainForm
                 {
                     bgw.ReportProgress(10, Strings.Pw);
                     // safetyBackup comes from CreateBackup. Every later failure in this branch passes it to
-                    // pathBack.
+                    // rollBack.
                     if (!BackupManager.CreateBackup(out string safetyBackup, out err))
                     {
                         bgw.ReportProgress(20, err);
                         bgw.ReportProgress(10, Strings.Ax);
-                        pathBack(safetyBackup);
+                        rollBack(safetyBackup);
                         return;
                     }
 
@@ -213,7 +213,7 @@ namespace App.MainForm
                         //还原失败
                         bgw.ReportProgress(20, err);
                         bgw.ReportProgress(10, Strings.Ub);
-                        pathBack(safetyBackup);
+                        rollBack(safetyBackup);
                         return;
                     }
 
@@ -241,7 +241,7 @@ namespace App.MainForm
                         {
                             bgw.ReportProgress(10, err);
                             bgw.ReportProgress(10, Strings.Yc);
-                            pathBack(safetyBackup);
+                            rollBack(safetyBackup);
                             return;
                         }
 
@@ -250,12 +250,12 @@ namespace App.MainForm
                         if (!System.IO.Directory.Exists(tempDir))
                         {
                             bgw.ReportProgress(10, Strings.Bp);
-                            pathBack(safetyBackup);
+                            rollBack(safetyBackup);
                             return;
                         }
 
                         bgw.ReportProgress(10, Strings.Ma);
-                        pathBack(model.FileName);
+                        rollBack(model.FileName);
                         bgw.ReportProgress(10, Strings.Md);
                         bgw.ReportProgress(10, Strings.Kb);
                         if (!BackupManager.DeleteBackup(safetyBackup, out err))
@@ -282,10 +282,10 @@ namespace App.MainForm
                     return;
                 }
 
-                // h holds the application pool data and i holds the site data. Strategy 2 and
+                // poolXml holds the application pool data and siteXml holds the site data. Strategy 2 and
                 // strategy 3 rewrite these before import.
-                var h = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Header));
-                var i = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Body));
+                var poolXml = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Header));
+                var siteXml = Encoding.UTF8.GetString(CompressHelper.Decompress(model.Body));
                 // Strategy 2 skips clashes: RenamePools and RenameSites get the existing pool and site names and
                 // return the lists they changed, which are reported.
                 if (param.Number == 2)
@@ -294,12 +294,12 @@ namespace App.MainForm
                     using ServerManager sm = new ServerManager();
                     List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
                     List<string> appPools2;
-                    h = BackupManager.RenamePools(h, appPools, out appPools2);
+                    poolXml = BackupManager.RenamePools(poolXml, appPools, out appPools2);
                     bgw.ReportProgress(10, string.Format(Strings.Lg, string.Join("、", appPools2)));
                     //网站
                     List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
                     List<string> sites2;
-                    i = BackupManager.RenameSites(i, sites, out sites2);
+                    siteXml = BackupManager.RenameSites(siteXml, sites, out sites2);
                     bgw.ReportProgress(10, string.Format(Strings.Mx, string.Join("、", sites2)));
                 }
                 else if (param.Number == 3)
@@ -307,14 +307,14 @@ namespace App.MainForm
                     //覆盖现有的冲突
                     using ServerManager sm = new ServerManager();
                     List<string> sites = sm.Sites.Select(p => p.Name).Distinct().ToList();
-                    List<string> addSites = BackupManager.GetSiteNames(i);
+                    List<string> addSites = BackupManager.GetSiteNames(siteXml);
                     //取出与现有重复的网站
                     var adds = sites.Join(addSites, p => p.ToLower(), p => p.ToLower(), (p, q) => p).ToList();
                     if (new SiteService().DeleteSites(adds, out string err2, false))
                     {
                         //应用程序池
                         List<string> appPools = sm.ApplicationPools.Select(p => p.Name).Distinct().ToList();
-                        h = BackupManager.RenamePools(h, appPools, out List<string> appPools2);
+                        poolXml = BackupManager.RenamePools(poolXml, appPools, out List<string> appPools2);
                         bgw.ReportProgress(10, string.Format(Strings.Wc, string.Join("、", appPools2)));
                     }
                     else
@@ -326,10 +326,10 @@ namespace App.MainForm
                 }
 
                 //导入的应用程序池数,导入的网站数
-                int c = BackupManager.GetPools(h).Count, d = BackupManager.GetSites(i).Count;
-                if (c > 0 || d > 0)
+                int poolCount = BackupManager.GetPools(poolXml).Count, siteCount = BackupManager.GetSites(siteXml).Count;
+                if (poolCount > 0 || siteCount > 0)
                 {
-                    Action<string> action = n =>
+                    Action<string> deleteBackup = n =>
                     {
                         bgw.ReportProgress(10, Strings.Kb);
                         if (!BackupManager.DeleteBackup(n, out err))
@@ -338,31 +338,31 @@ namespace App.MainForm
                             Logger.Log(err + ":" + n);
                         }
                     };
-                    Action<string> action2 = p =>
+                    Action<string> report = p =>
                     {
                         bgw.ReportProgress(10, p);
                     };
-                    // On failure, text still goes to pathBack and to action, so cleanup uses
+                    // On failure, backupName still goes to rollBack and to deleteBackup, so cleanup uses
                     // whatever value AddPoolsAndSites returned.
-                    if (!BackupManager.AddPoolsAndSites(h, i, out string addErr, action2, out string text))
+                    if (!BackupManager.AddPoolsAndSites(poolXml, siteXml, out string addErr, report, out string backupName))
                     {
                         //还原失败,清空IIS工作目录
                         bgw.ReportProgress(20, addErr);
-                        pathBack(text);
-                        action(text);
+                        rollBack(backupName);
+                        deleteBackup(backupName);
                         bgw.ReportProgress(10, Strings.Ki);
                         return;
                     }
 
-                    // action is run on success as well, with the text returned by AddPoolsAndSites.
-                    action(text);
+                    // deleteBackup is run on success as well, with the backup name returned by AddPoolsAndSites.
+                    deleteBackup(backupName);
                 }
 
                 //保存数据库
                 if (new SiteService().ApplyPackageUpdate(param, snapshot, out string err3))
                 {
-                    // Sends 90 with the pool count c as Key and the site count d as Value.
-                    bgw.ReportProgress(90, new KeyValue<int, int>() { Key = c, Value = d });
+                    // Sends 90 with the pool count as Key and the site count as Value.
+                    bgw.ReportProgress(90, new KeyValue<int, int>() { Key = poolCount, Value = siteCount });
                 }
                 else
                 {
