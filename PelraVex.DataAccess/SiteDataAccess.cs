@@ -55,17 +55,17 @@ namespace PelraVex.DataAccess
             return Db(db =>
             {
                 var col = db.GetCollection<SiteRecord>(ServerTb);
-                var orginalList = col.FindAll().ToList();
+                var originalList = col.FindAll().ToList();
                 // Site names are matched case-insensitively; each matched record is reassigned to
                 // cateId in memory.
-                var upList = orginalList.Join(siteNames, p => p.SiteName.ToLower(), p => p.ToLower(), (p, q) =>
+                var upList = originalList.Join(siteNames, p => p.SiteName.ToLower(), p => p.ToLower(), (p, q) =>
                 {
                     p.CategoryId = cateId;
                     return p;
                 }).ToList();
                 // Names with no matching record become new records under cateId. A name that
                 // appears twice in siteNames is inserted twice.
-                var inList = siteNames.LeftJoin(orginalList, p => p.ToLower(), p => p.SiteName.ToLower(), (p, q) => new { p, q }).Where(m => m.q == null).Select(g => new SiteRecord { Guid = Guid.NewGuid(), CategoryId = cateId, SiteName = g.p }).ToList();
+                var inList = siteNames.LeftJoin(originalList, p => p.ToLower(), p => p.SiteName.ToLower(), (p, q) => new { p, q }).Where(m => m.q == null).Select(g => new SiteRecord { Guid = Guid.NewGuid(), CategoryId = cateId, SiteName = g.p }).ToList();
                 if (upList.Count > 0)
                 {
                     foreach (var i in upList)

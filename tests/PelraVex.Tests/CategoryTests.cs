@@ -27,7 +27,7 @@ namespace PelraVex.Tests
         }
 
         [Fact]
-        public void TryAddProductsRefusesADuplicateAndAThirdCategory()
+        public void TryAddCategoriesRefusesADuplicateAndAThirdCategory()
         {
             Assert.True(categoryHandler.TryAddCategories(new List<string> { "One" }, 1, out _));
             Assert.False(categoryHandler.TryAddCategories(new List<string> { "One" }, 2, out var msg));
@@ -39,7 +39,7 @@ namespace PelraVex.Tests
         }
 
         [Fact]
-        public void TryUpdateProductRefusesADuplicate()
+        public void TryUpdateCategoryRefusesADuplicate()
         {
             Assert.True(categoryHandler.TryAddCategories(new List<string> { "a", "b" }, 1, out _));
             var b = categoryHandler.GetSortedCategories()[1];
