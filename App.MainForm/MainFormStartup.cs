@@ -52,7 +52,7 @@ namespace App.MainForm
             };
             // Runs on the worker thread. It reports codes 10, 90 and 80, which the ProgressChanged
             // handler maps to UI actions.
-            bw.DoWork += new DoWorkEventHandler((object s, DoWorkEventArgs e) =>
+            bw.DoWork += (s, e) =>
             {
                 bw.ReportProgress(10);
 
@@ -73,12 +73,10 @@ namespace App.MainForm
                 }
 
                 e.Result = b1;
-
-
-            });
+            };
             // Dispatched by BackgroundWorker, so the title and progress form can be touched here
             // when the worker was started from the UI thread.
-            bw.ProgressChanged += new ProgressChangedEventHandler((object s, ProgressChangedEventArgs e) =>
+            bw.ProgressChanged += (s, e) =>
             {
                 if (e.ProgressPercentage == 10)
                 {
@@ -94,14 +92,14 @@ namespace App.MainForm
                 {
                     FormHelper.ShowInside(self, new ProgressForm(true));
                 }
-            });
+            };
 
-            bw.RunWorkerCompleted += new RunWorkerCompletedEventHandler((object s, RunWorkerCompletedEventArgs e) =>
+            bw.RunWorkerCompleted += (s, e) =>
             {
                 // An error or a null result selects style 1; any result, true or false, selects 2.
                 int style = e.Error != null || e.Result == null ? 1 : 2;
                 Notifier.Show(Strings.Kf, Strings.Im, Strings.Nq, style);
-            });
+            };
 
             bw.RunWorkerAsync();
 
